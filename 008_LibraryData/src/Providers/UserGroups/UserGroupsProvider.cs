@@ -1,0 +1,89 @@
+using Library.Api.Base;
+using Library.Api.UserGroups;
+using Library.Api.UserGroups.Responses;
+using Library.Domain.Models;
+using Library.Infrastructure;
+using Library.Infrastructure.Extensions;
+using Nito.AsyncEx;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Library.Data.Providers.UserGroups
+{
+    public class UserGroupsProvider : IUserGroupsProvider
+    {
+        private readonly IUserGroupsApi _userGroupsApi;
+        private readonly AsyncLock _asyncLock;
+        private UserGroup[] _userGroups;
+
+        public UserGroupsProvider(IUserGroupsApi userGroupsApi)
+        {
+            _userGroupsApi = userGroupsApi;
+            _asyncLock = new AsyncLock();
+        }
+
+        public async Task<TryResult<IReadOnlyCollection<UserGroup>>> GetGroupsAsync(string token, CancellationToken cancellationToken = default)
+        {
+            // Unlocked fast path; once cached, calls return without waiting on the lock.
+            if (_userGroups is not null)
+            {
+                return _userGroups;
+            }
+
+            // Cancellation while waiting here throws rather than returning a failed result.
+            using (await _asyncLock.LockAsync(cancellationToken).ConfigureAwait(false))
+            {
+                // Checked again under the lock because a caller that waited may find the array
+                // already filled by the one that held the lock, so the service is called at most
+                // once per empty cache.
+                if (_userGroups is not null)
+                {
+                    return _userGroups;
+                }
+
+                try
+                {
+                    var result = await _userGroupsApi
+                        .GetUserGroupsAsync(token, false, cancellationToken).ConfigureAwait(false);
+
+                    if (result.Status is ResponseStatus.Success)
+                    {
+                        var userGroups = result.Result
+                            .Select(w => new UserGroup
+                            {
+                                Id = w.Id,
+                                Name = w.Name,
+                                IsActive = w.IsActive
+                            })
+                            .ToArray();
+
+                        // Stored only on success, so a failed status or exception leaves the cache
+                        // empty and the next call fetches again.
+                        _userGroups = userGroups;
+
+                        return userGroups;
+                    }
+                    else
+                    {
+                        return new System.Exception(result.Error).ToFailedTryResult<IReadOnlyCollection<UserGroup>>();
+                    }
+                }
+                catch (System.Exception exception)
+                {
+                    return exception.ToFailedTryResult<IReadOnlyCollection<UserGroup>>();
+                }
+            }
+        }
+
+        public Task<TryResult<IReadOnlyCollection<UserGroup>>> UpdateGroupsAsync(string token, CancellationToken cancellationToken = default)
+        {
+            // Clearing without the lock means a fetch still running can store its older result
+            // after this, and the next call then returns that.
+            _userGroups = default;
+
+            return GetGroupsAsync(token, cancellationToken);
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Library.Domain.DTO
+{
+    /// <summary>
+    /// Collection from the server including its items.
+    /// </summary>
+    public class CollectionDto
+    {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+
+        public bool IsFixed { get; set; }
+
+        public bool IsShareLocked { get; set; }
+
+        public bool IsAddItemLocked { get; set; }
+
+        public bool IsDeleteItemLocked { get; set; }
+
+        public bool CanBeShared { get; set; }
+
+        public DateTime CreatedAt { get; set; }
+
+        public DateTime UpdatedAt { get; set; }
+
+        public string OwnerName { get; set; }
+
+        public CollectionItemDto[] Items { get; set; }
+    }
+}

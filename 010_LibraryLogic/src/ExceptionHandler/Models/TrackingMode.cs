@@ -1,0 +1,11 @@
+namespace Library.Logic.ExceptionHandler.Models
+{
+    /// <summary>
+    /// Enabled is the zero value and the default in HandleException.
+    /// </summary>
+    public enum TrackingMode
+    {
+        Enabled,
+        Disabled,
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Library.Services.CryptHelper
+{
+    public class CryptHelper : ICryptHelper
+    {
+        /// <summary>
+        /// Returns the MD5 digest as 32 lowercase hex characters without separators.
+        /// </summary>
+        public string CalcHash(byte[] content)
+        {
+            using var md5 = MD5.Create();
+            return BitConverter.ToString(md5.ComputeHash(content))
+                .Replace("-", "")
+                .ToLowerInvariant();
+        }
+        
+        /// <summary>
+        /// Encodes the input as ASCII before hashing, so non-ASCII characters become '?' and
+        /// different strings can give the same hash.
+        /// </summary>
+        public byte[] HashString(string input)
+        {
+            using (MD5 md5 = System.Security.Cryptography.MD5.Create())
+            {
+                byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
+                return md5.ComputeHash(inputBytes);
+            }
+        }
+
+        /// <summary>
+        /// Produces uppercase hex, unlike the lowercase output of CalcHash; compare results from
+        /// the two case-insensitively.
+        /// </summary>
+        public string ArrayToString(byte[] array)
+        {
+            return array.Aggregate(new StringBuilder(), (sb, t) => sb.Append(t.ToString("X2"))).ToString();
+        }
+
+    }
+}
