@@ -40,6 +40,7 @@ namespace Library.Domain.DTO
         Modal = 0,
         Popup = 1,
         Horizontal = 2,
+        New = 3,
         /// <summary>
         /// All is 99 and lies outside the range of the other values.
         /// </summary>
@@ -51,6 +52,10 @@ namespace Library.Domain.DTO
         All = 0,
         Client = 1,
         Site = 2,
+        /// <summary>
+        /// A value the client does not know.
+        /// </summary>
+        Unknown = -1,
     }
 
     /// <summary>

@@ -72,6 +72,20 @@ namespace Library.Domain.Entities
         /// </summary>
         public int State { get; set; }
 
+        /// <summary>
+        /// The download states of <see cref="State"/>, as ItemState numbers them.
+        /// </summary>
+        public static class DownloadingStates
+        {
+            public const int NotLoaded = (int)Models.ItemState.NotCached;
+            public const int GettingDownloadingLink = (int)Models.ItemState.Queued;
+            public const int Downloading = (int)Models.ItemState.Downloading;
+            public const int UnpackingInProgress = (int)Models.ItemState.Extraction;
+            public const int AlreadyLoaded = (int)Models.ItemState.Cached;
+            public const int GettingDownloadingLinkError = (int)Models.ItemState.DownloadingError;
+            public const int InstallingToSoftwareError = (int)Models.ItemState.ExtractionError;
+        }
+
         public int Touches { get; set; }
 
         public string AdditionalImages { get; set; }

@@ -11,6 +11,8 @@ namespace Library.Domain.Models
         /// Description attributes hold display text, so renaming a member leaves the shown text
         /// unchanged.
         /// </summary>
+        [Description("Other")]
+        Other = 0,
         [Description("Real World Map Size")]
         RealWorldMapSize = 1,
         [Description("Классический")]

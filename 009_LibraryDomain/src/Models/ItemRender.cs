@@ -11,5 +11,9 @@ namespace Library.Domain.Models
         /// </summary>
         Corona = 0,
         VRay = 1,
+        /// <summary>
+        /// A value the client does not know.
+        /// </summary>
+        Unknown = -1,
     }
 }

@@ -13,5 +13,13 @@ namespace Library.Domain.Models
         Asset = 2,
         Material = 3,
         Multitexture = 4,
+        Stl = 5,
+        Ply = 6,
+        Tn = 7,
+        Bitmap = 8,
+        Script = 9,
+        Stencil = 10,
+        Sprite = 11,
+        Brush = 12,
     }
 }

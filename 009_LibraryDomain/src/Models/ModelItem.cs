@@ -434,11 +434,11 @@ namespace Library.Domain.Models
         }
 
         /// <summary>
-        /// True only for the Max, Stl, Ply and Tn types, and only in the Cached state.
+        /// True only for the Model (a 3ds Max scene), Stl, Ply and Tn types, and only in the Cached state.
         /// </summary>
         private static bool CalculateSendToMaxAvailable(ItemType type, ItemState state)
         {
-            var isTypeSupported = type == ItemType.Max ||
+            var isTypeSupported = type == ItemType.Model ||
                                   type == ItemType.Stl ||
                                   type == ItemType.Ply ||
                                   type == ItemType.Tn;

@@ -1,0 +1,7 @@
+namespace Library.Infrastructure.IO
+{
+    public interface IFileProvider
+    {
+        void RemoveFile(string path);
+    }
+}

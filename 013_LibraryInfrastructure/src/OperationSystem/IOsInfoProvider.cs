@@ -1,0 +1,9 @@
+namespace Library.Infrastructure.OperationSystem
+{
+    public interface IOsInfoProvider
+    {
+        string GetName();
+
+        string GetProcessorName();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Library.Infrastructure.OperationSystem
+{
+    public interface IProcessRunner
+    {
+        Process Start(ProcessStartInfo startInfo);
+    }
+}
