@@ -69,7 +69,7 @@ namespace Library.Api.Abstract
             }
 
             // Null headers become empty. A lookup keeps every value when a header name repeats.
-            var headers = response.Headers.EmptyIfNull().ToLookup(h => h.Name, h => h.Value);
+            var headers = response.Headers.EmptyIfNull().ToLookup(h => h.Name, h => (object)h.Value);
             var exception = new SendRequestException<TResult>(response.ResponseUri, response.Content, response.StatusCode, headers, response.Data);
 
             // The handler sees every failure before the throw, even when the caller later catches

@@ -40,6 +40,14 @@ namespace Library.Api.BaseUrl
             return InitializeAndGetValueAsync(() => _availableAddress.NullIfEmpty() ?? throw new InvalidOperationException("Not found available address"));
         }
 
+        /// <summary>
+        /// Like GetBaseUrlAsync, but tells whether an address answered instead of throwing.
+        /// </summary>
+        public Task<bool> IsBaseUrlExistedAsync()
+        {
+            return InitializeAndGetValueAsync(() => _availableAddress.NullIfEmpty() != null);
+        }
+
         public void RefreshBaseUrl()
         {
             // Only marks the cache stale. The old address stays until the next GetBaseUrlAsync

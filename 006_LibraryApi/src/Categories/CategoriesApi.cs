@@ -28,7 +28,7 @@ namespace Library.Api.Categories
         {
             return SendRequestAsync<Response<IReadOnlyCollection<CategoryResponse>>>(
                 "api/v1/categories",
-                Method.GET,
+                Method.Get,
                 token,
                 request =>
                 {
@@ -47,7 +47,7 @@ namespace Library.Api.Categories
         {
             return SendRequestAsync<Response<string>>(
                 "api/v1/categories",
-                Method.POST,
+                Method.Post,
                 token,
                 request =>
                 {

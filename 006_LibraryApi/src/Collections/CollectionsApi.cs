@@ -34,7 +34,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<IReadOnlyCollection<CollectionResponse>>>(
                 "api/v1/collections",
-                Method.GET,
+                Method.Get,
                 token,
                 cancellationToken);
         }
@@ -44,7 +44,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}",
-                Method.GET,
+                Method.Get,
                 token,
                 cancellationToken);
         }
@@ -58,7 +58,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<IReadOnlyCollection<CollectionInfoResponse>>>(
                 "api/v1/collections/info",
-                Method.GET,
+                Method.Get,
                 token,
                 cancellationToken);
         }
@@ -68,7 +68,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionInfoResponse>>(
                 $"api/v1/collections/{collectionId}/info",
-                Method.GET,
+                Method.Get,
                 token,
                 cancellationToken);
         }
@@ -82,7 +82,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 "api/v1/collections",
-                Method.POST,
+                Method.Post,
                 token,
                 request =>
                 {
@@ -99,7 +99,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}",
-                Method.PATCH,
+                Method.Patch,
                 token,
                 request =>
                 {
@@ -116,7 +116,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response>(
                 $"api/v1/collections/{collectionId}",
-                Method.DELETE,
+                Method.Delete,
                 token,
                 cancellationToken);
         }
@@ -130,7 +130,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}/share",
-                Method.POST,
+                Method.Post,
                 token,
                 cancellationToken);
         }
@@ -140,7 +140,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}/share",
-                Method.DELETE,
+                Method.Delete,
                 token,
                 request =>
                 {
@@ -156,7 +156,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}/access",
-                Method.POST,
+                Method.Post,
                 token,
                 cancellationToken);
         }
@@ -169,7 +169,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response>(
                 $"api/v1/collections/{collectionId}/access",
-                Method.DELETE,
+                Method.Delete,
                 token,
                 cancellationToken);
         }
@@ -182,7 +182,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}/copy",
-                Method.POST,
+                Method.Post,
                 token,
                 cancellationToken);
         }
@@ -196,7 +196,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionItemResponse>>(
                 $"api/v1/collections/{collectionId}/{itemId}",
-                Method.POST,
+                Method.Post,
                 token,
                 request =>
                 {
@@ -210,7 +210,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}/{itemId}",
-                Method.DELETE,
+                Method.Delete,
                 token,
                 request =>
                 {
@@ -228,7 +228,7 @@ namespace Library.Api.Collections
         {
             return SendRequestAsync<Response<CollectionResponse>>(
                 $"api/v1/collections/{collectionId}/items",
-                Method.DELETE,
+                Method.Delete,
                 token,
                 request =>
                 {

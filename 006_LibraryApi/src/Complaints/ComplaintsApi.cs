@@ -27,7 +27,7 @@ namespace Library.Api.Complaints
         {
             return SendRequestAsync<Response<ComplaintResponse>>(
                 $"api/v1/complaints/{itemId}",
-                Method.POST,
+                Method.Post,
                 token,
                 request =>
                 {
@@ -42,7 +42,7 @@ namespace Library.Api.Complaints
         {
             return SendRequestAsync<Response<ComplaintResponse>>(
                 $"api/v1/complaints/{itemId}", 
-                Method.GET, 
+                Method.Get, 
                 token,
                 cancellationToken);
         }

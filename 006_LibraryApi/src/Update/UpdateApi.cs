@@ -24,7 +24,7 @@ namespace Library.Api.Update
         {
             const string url = "api/v1/update";
 
-            return SendRequestAsync<UpdateResponse>(url, Method.GET, addQueryParameters: request => request
+            return SendRequestAsync<UpdateResponse>(url, Method.Get, token: null, setRequestParams: request => request
                 .AddQueryParameterIfNotNull("email", email), cancellationToken: cancellationToken);
         }
     }

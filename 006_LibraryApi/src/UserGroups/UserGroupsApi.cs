@@ -23,8 +23,8 @@ namespace Library.Api.UserGroups
         /// </summary>
         public Task<Response<IReadOnlyCollection<UserGroupResponse>>> GetUserGroupsAsync(string token, bool getAllGroups, CancellationToken cancellationToken = default)
         {
-            return SendRequestAsync<Response<IReadOnlyCollection<UserGroupResponse>>>("api/v1/usergroups", Method.GET, token: token, 
-                addQueryParameters: request => request.AddQueryParameterIfNotNull("GetAllGroups", getAllGroups),
+            return SendRequestAsync<Response<IReadOnlyCollection<UserGroupResponse>>>("api/v1/usergroups", Method.Get, token: token, 
+                setRequestParams: request => request.AddQueryParameterIfNotNull("GetAllGroups", getAllGroups),
                 cancellationToken: cancellationToken);
         }
     }

@@ -24,7 +24,7 @@ namespace Library.Api.Vendors
         /// </summary>
         public Task<Response<IReadOnlyCollection<VendorResponse>>> GetVendorsAsync(string token = null, CancellationToken cancellationToken = default)
         {
-            return SendRequestAsync<Response<IReadOnlyCollection<VendorResponse>>>("api/v1/vendors", Method.GET, token: token, cancellationToken: cancellationToken);
+            return SendRequestAsync<Response<IReadOnlyCollection<VendorResponse>>>("api/v1/vendors", Method.Get, token: token, cancellationToken: cancellationToken);
         }   
     }
 }

@@ -15,6 +15,8 @@ namespace Library.Infrastructure.Extensions
 
         public static string EmptyIfNull(this string value) => value ?? string.Empty;
 
+        public static string NullIfEmpty(this string value) => string.IsNullOrEmpty(value) ? null : value;
+
         public static bool IsEquals(this string value, string other) => string.Equals(value, other, StringComparison.Ordinal);
 
         public static bool IsEqualsIgnoreCase(this string value, string other) => string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
