@@ -11,7 +11,7 @@ namespace Library.Analytics.Logger
 	{
 		Task LogAsync(string message);
 
-		void LogWithTrack(Exception exception, ExceptionType exceptionType, bool includeStackTrace = true);
+		void LogWithTrack(Exception exception, ExceptionType exceptionType = ExceptionType.Handled, bool includeStackTrace = true);
 	}
 
 	/// <summary>
@@ -24,6 +24,10 @@ namespace Library.Analytics.Logger
 		[Description("handled")]
 		Handled,
 		[Description("user")]
-		User
+		User,
+		[Description("unexpected")]
+		Unexpected,
+		[Description("sqlite")]
+		SQLiteDB
 	}
 }

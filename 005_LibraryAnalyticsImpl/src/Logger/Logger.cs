@@ -60,7 +60,7 @@ namespace Library.Analytics.Impl.Logger
             }
         }
 
-        public void LogWithTrack(System.Exception exception, ExceptionType exceptionType, bool includeStackTrace = true)
+        public void LogWithTrack(System.Exception exception, ExceptionType exceptionType = ExceptionType.Handled, bool includeStackTrace = true)
         {
             // Runs in the background; failures are swallowed, so callers never wait on the network
             // or disk.

@@ -18,7 +18,7 @@ namespace Library.Data.Extensions
                 EnglishName = category.EnglishName,
                 CategoryId = category.CategoryId,
                 UserIndex = category.UserIndex,
-                Type = category.Type.ToEnum(CategoryType.Default)
+                Type = category.Type.ToEnum(CategoryType.Common)
             };
         }
 

@@ -21,7 +21,7 @@ namespace Library.Services.Extensions
                 EnglishName = category.EnglishName,
                 CategoryId = category.CategoryId,
                 UserIndex = category.UserIndex,
-                Type = category.Type.ToEnum(defaultValue: CategoryType.Item),
+                Type = category.Type.ToEnum(defaultValue: CategoryType.Common),
                 Score = category.Score,
             };
         }

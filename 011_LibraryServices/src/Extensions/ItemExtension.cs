@@ -23,7 +23,7 @@ namespace Library.Services.Extensions
                 Url = item.Url.EmptyIfNull(),
                 VendorId = item.VendorId,
                 ItemType = item.ItemType.ToEnum(defaultValue: ItemType.Unknown),
-                ItemForm = item.ItemForm.ToEnum(defaultValue: ItemForm.Unknown),
+                ItemForm = item.ItemForm.ToEnum(defaultValue: ItemForm.None),
                 ItemRender = item.ItemRender.ToEnum(defaultValue: ItemRender.Unknown),
                 ItemMapping = item.ItemMapping.ToEnum(defaultValue: ItemMapping.Other),
                 ItemMaterials = item.ItemMaterials

@@ -84,16 +84,16 @@ namespace Library.Data.Providers.Categories
 
         private static void FillClientType(ICollection<CategoryItem> allCategories)
         {
-            allCategories.ForEach(category => category.ClientType = ClientCategoryType.Simple);
+            allCategories.ForEach(category => category.ClientType = ClientCategoryType.Common);
 
-            var stubCategories = allCategories.Where(category => category.Type != CategoryType.Default);
+            var stubCategories = allCategories.Where(category => category.Type != CategoryType.Common);
             foreach (var category in stubCategories)
             {
                 category.Flatten(c => c.Categories.EmptyIfNull())
                     .ForEach(c => c.ClientType = MaxType(c.ClientType, MappingToClientType(category.Type)));
 
                 category.Parent.Flatten(c => c.Parent)
-                    .ForEach(c => c.ClientType = MaxType(c.ClientType, ClientCategoryType.Stub));
+                    .ForEach(c => c.ClientType = MaxType(c.ClientType, ClientCategoryType.AnyContains));
             }
         }
 
@@ -106,9 +106,9 @@ namespace Library.Data.Providers.Categories
         {
             switch (type)
             {
-                case CategoryType.Rubricator: return ClientCategoryType.Rubricator;
-                case CategoryType.System: return ClientCategoryType.System;
-                default: return ClientCategoryType.Simple;
+                case CategoryType.Special: return ClientCategoryType.Special;
+                case CategoryType.Free: return ClientCategoryType.Free;
+                default: return ClientCategoryType.Common;
             }
         }
 
@@ -204,7 +204,7 @@ namespace Library.Data.Providers.Categories
         public Task<TryResult> DownloadImageAsync(CategoryItem category, string token = null)
         {
             ClearCategoryImageIfEmpty(category);
-            return SingleExecuteHelper.ExecuteOrWaitAsync($"{category.Id}.{ImageSize.SmallItem.ToStringAsInt()}",
+            return SingleExecuteHelper.ExecuteOrWaitAsync($"{category.Id}.{ImageSize.Small.ToStringAsInt()}",
                 async () => await DownloadImageInternalAsync(category, token).ConfigureAwait(false));
         }
 
@@ -214,7 +214,7 @@ namespace Library.Data.Providers.Categories
             ClearCategoryImageIfEmpty(category);
 
             SingleExecuteHelper.ExecuteOrSkip(
-                $"{category.Id}.{ImageSize.SmallItem.ToStringAsInt()}",
+                $"{category.Id}.{ImageSize.Small.ToStringAsInt()}",
                 async () => await DownloadImageInternalAsync(category, token).ConfigureAwait(false),
                 actionAfterDownload);
         }

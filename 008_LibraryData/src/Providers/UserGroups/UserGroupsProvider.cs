@@ -48,7 +48,7 @@ namespace Library.Data.Providers.UserGroups
                     var result = await _userGroupsApi
                         .GetUserGroupsAsync(token, false, cancellationToken).ConfigureAwait(false);
 
-                    if (result.Status is ResponseStatus.Success)
+                    if (result.Status is ResponseStatus.Ok)
                     {
                         var userGroups = result.Result
                             .Select(w => new UserGroup
