@@ -41,9 +41,9 @@ namespace Library.Wpf.Converters
 
             switch (clientCategoryType)
             {
-                case ClientCategoryType.Default:
+                case ClientCategoryType.Common:
                     return FolderImage;
-                case ClientCategoryType.ContainsSomething:
+                case ClientCategoryType.AnyContains:
                     return FolderContainsSomethingImage;
                 case ClientCategoryType.Special:
                     return FolderSpecialImage;
