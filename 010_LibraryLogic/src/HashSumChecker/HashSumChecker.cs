@@ -1,6 +1,5 @@
 using Library.Infrastructure;
 using Library.Infrastructure.Extensions;
-using Library.Logic.Tasks;
 using System;
 using System.IO;
 using System.Security.Cryptography;

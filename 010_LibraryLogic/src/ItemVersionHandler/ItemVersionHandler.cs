@@ -63,7 +63,7 @@ namespace Library.Logic.ItemVersionHandler
             // The check uses the name of the top-level ancestor category, taken as the last
             // element of the flattened parent chain, so only free items whose root category is
             // "Scripts" are recached.
-            if (item.State == ItemState.Free && item.Category.Flatten(c => c.Parent).Last().EnglishName.IsEqualsIgnoreCase(UpdateItemCacheInTab))
+            if (item.IsFree && item.Category.Flatten(c => c.Parent).Last().EnglishName.IsEqualsIgnoreCase(UpdateItemCacheInTab))
             {
                 await _itemsProvider.ClearItemCacheAsync(item).ConfigureAwait(false);
 

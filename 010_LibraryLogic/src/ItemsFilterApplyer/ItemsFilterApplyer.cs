@@ -137,7 +137,7 @@ namespace Library.Logic.ItemsFilterApplyer
 
             if (_filterByDownloaded.IsFilterApplied)
             {
-                items = items.Where(c => c.State == ItemState.Downloaded);
+                items = items.Where(c => c.State == ItemState.Cached);
             }
 
             if (_filterByHasWebsite.IsFilterApplied)

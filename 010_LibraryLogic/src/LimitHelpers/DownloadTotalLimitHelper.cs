@@ -98,10 +98,10 @@ namespace Library.Logic.LimitHelpers
 
                 switch (state)
                 {
-                    // Reports LimitRequestCompleted once at least half of the cap is used, but
+                    // Reports HalfLimit once at least half of the cap is used, but
                     // only when at least one use was made.
                     case LimitState.Available when _currentCount > 0 && _currentCount >= CountInLimit / 2:
-                        return LimitState.LimitRequestCompleted;
+                        return LimitState.HalfLimit;
                     case LimitState.Available:
                         return LimitState.Available;
                     default:

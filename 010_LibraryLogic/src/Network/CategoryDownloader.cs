@@ -127,11 +127,11 @@ namespace Library.Logic.Network
                 try
                 {
                     var itemPath = await DownloadItemAsync(pathToSave, categoryItem, downloadItem, overwrite, splitByVendors, token, cancellationToken).ConfigureAwait(false);
-                    result.Add(new CategoryDownloadState(downloadItem, ItemState.Ready, itemPath, null));
+                    result.Add(new CategoryDownloadState(downloadItem, ItemState.Completed, itemPath, null));
                 }
                 catch (Exception ex)
                 {
-                    result.Add(new CategoryDownloadState(downloadItem, ItemState.Error, string.Empty, ex));
+                    result.Add(new CategoryDownloadState(downloadItem, ItemState.DownloadingError, string.Empty, ex));
                 }
 
                 cancellationToken.ThrowIfCancellationRequested();
@@ -187,7 +187,7 @@ namespace Library.Logic.Network
                 return string.Empty;
             }
 
-            var imageDownloadResult = await DownloadImageAsync(item.Id, imagePathWithoutExtension, ImageSize.Original, token, cancellationToken).ConfigureAwait(false);
+            var imageDownloadResult = await DownloadImageAsync(item.Id, imagePathWithoutExtension, ImageSize.Large, token, cancellationToken).ConfigureAwait(false);
             if (imageDownloadResult.IsFaulted)
             {
                 archivePath.RemoveFileSafe();
@@ -203,7 +203,7 @@ namespace Library.Logic.Network
                 additionalImagePath.CreateDirectoryIfMissing();
                 var imagePath = EnsureInsideFolder(additionalImagePath, Path.Combine(additionalImagePath, $"{item.Name} {itemIndex++:D2}{image.LargeExt}"));
                 var additionalImageDownloadResult =
-                    await DownloadAdditionalImageAsync(image.Id, imagePath, ImageSize.Original, token, cancellationToken).ConfigureAwait(false);
+                    await DownloadAdditionalImageAsync(image.Id, imagePath, ImageSize.Large, token, cancellationToken).ConfigureAwait(false);
                 if (additionalImageDownloadResult.IsFaulted)
                 {
                     archivePath.RemoveFileSafe();

@@ -35,7 +35,7 @@ namespace Library.Logic.News
         /// </summary>
         public async Task<TryResult<TypedNewsInfo>> GetNewsAsync(int lastIndex, string utmSource)
         {
-            var newsResult = await _newsService.GetAsync(lastIndex, NewsDestinationType.Desktop, NewsType.All, utmSource, CancellationToken.None).ConfigureAwait(false);
+            var newsResult = await _newsService.GetAsync(lastIndex, NewsDestinationType.Client, NewsType.All, utmSource, CancellationToken.None).ConfigureAwait(false);
             if (newsResult.IsFaulted)
             {
                 return newsResult.ChangePayload();
@@ -66,7 +66,7 @@ namespace Library.Logic.News
         /// </summary>
         public async Task<TryResult<NewsInfo>> GetMaintenanceNewsAsync(int lastIndex)
         {
-            var newsResult = await _newsService.GetAsync(lastIndex, NewsDestinationType.Desktop, NewsType.Modal, null, CancellationToken.None).ConfigureAwait(false);
+            var newsResult = await _newsService.GetAsync(lastIndex, NewsDestinationType.Client, NewsType.Modal, null, CancellationToken.None).ConfigureAwait(false);
             if (newsResult.IsFaulted)
             {
                 return newsResult.ChangePayload();

@@ -5,7 +5,6 @@ using Library.Infrastructure;
 using Library.Infrastructure.Extensions;
 using Library.OS.Processes;
 using Library.OS.SendCommands;
-using Library.Logic.Extensions;
 using Library.Logic.ScriptGenerators;
 using Library.Logic.ScriptGenerators.Enums;
 using Library.Logic.SendToMax.Models;

@@ -11,7 +11,7 @@ namespace Library.Logic.TempFolderCleaner
 
             // Only files matching this prefix and .ms extension are removed; other temp files stay
             // untouched.
-            var logFiles = Directory.GetFiles(folder, "LibraryModelScript_*.ms");
+            var logFiles = Directory.GetFiles(folder, "LibraryScript_*.ms");
 
             // Cleanup continues past files that fail to delete.
             foreach (var file in logFiles) 

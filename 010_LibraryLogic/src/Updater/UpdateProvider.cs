@@ -73,8 +73,8 @@ namespace Library.Logic.Updater
                 return;
             }
 
-            _amplitudeTracker.TrackEvent(AmplitudeConstants.UpdateStarted);
-            _googleTracker.SendEvent(GoogleConstants.Application.Update);
+            _amplitudeTracker.TrackEvent(AmplitudeConstants.InstallUpdate);
+            _googleTracker.SendEvent(GoogleConstants.Application.InstallUpdate);
 
             await _database.DisableDatabaseAsync().ConfigureAwait(false);
             await _database.RemoveFileDbAsync().ConfigureAwait(false);

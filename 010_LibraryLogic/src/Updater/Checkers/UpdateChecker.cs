@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Library.Api.BaseUrl;
+using Library.Analytics.Logger;
 using Library.Api.Update;
 using Library.Infrastructure;
 using Library.Infrastructure.Extensions;

@@ -1,0 +1,9 @@
+using System.Diagnostics;
+
+namespace Library.Infrastructure.OperationSystem
+{
+    public class ProcessRunner : IProcessRunner
+    {
+        public Process Start(ProcessStartInfo startInfo) => Process.Start(startInfo);
+    }
+}
