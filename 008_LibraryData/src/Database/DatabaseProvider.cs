@@ -65,7 +65,7 @@ CREATE TABLE CollectionItems (ItemId TEXT NOT NULL, CollectionId INTEGER NOT NUL
         }
 
         public Task<SQLiteConnection> GetConnectionAsync() =>
-            Task.FromResult(new SQLiteConnection($"Data Source={_filePath};Pooling=False"));
+            Task.FromResult(new SQLiteConnection($"Data Source={_filePath};Pooling=False;Default Timeout=30"));
 
         public Task DisableDatabaseAsync()
         {
