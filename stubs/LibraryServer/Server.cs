@@ -54,7 +54,8 @@ namespace LibraryServer
             }
 
             BaseUrl = $"http://localhost:{port}/";
-            _listener.Prefixes.Add(BaseUrl);
+            // Any host name, so that it also serves as the proxy of the analytics endpoint.
+            _listener.Prefixes.Add($"http://*:{port}/");
 
             _seed = JObject.Parse(File.ReadAllText(seedPath ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")));
             _png = Convert.FromBase64String((string)_seed["Png"]);
@@ -78,6 +79,9 @@ namespace LibraryServer
 
         /// <summary>The hits of every route, by "METHOD path".</summary>
         public List<string> Requests { get; } = new List<string>();
+
+        /// <summary>The bodies of the analytics hits posted to collect, as a proxy passes them on.</summary>
+        public List<string> Hits { get; } = new List<string>();
 
         public void Start()
         {
@@ -179,6 +183,7 @@ namespace LibraryServer
         private void AddRoutes()
         {
             Route("GET", "api/ping", false, r => new Reply(200));
+            Route("POST", "collect", false, r => { Hits.Add(Encoding.UTF8.GetString(r.Body)); return new Reply(200); });
             Route("GET", "api/v1/update", false, r => _seed["Update"]);
             Route("GET", "updates/Setup.exe", false, r => new Reply(Encoding.UTF8.GetBytes("installer " + _seed["Update"]["Version"]), "application/octet-stream"));
             Route("GET", "updates/update.png", false, r => new Reply(_png, "image/png"));
@@ -531,7 +536,7 @@ namespace LibraryServer
         {
             if (!_items.TryGetValue(r.Query["id"] ?? "", out var item)) return Error("Item not found");
             var kind = r.Group("kind");
-            var isPaid = item["Price"].Type != JTokenType.Null && (decimal)item["Price"] > 0;
+            var isPaid = (item["Price"].Type != JTokenType.Null && (decimal)item["Price"] > 0) || (bool)item["IsProfessional"];
             if ((kind == "dropFree" && isPaid) || (kind == "dropPaid" && !isPaid)) return Error("Wrong kind of drop");
 
             var subscription = (JObject)_users[r.Email]["Subscription"];

@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Library.Data.Database;
+using Library.Data.Providers.Categories;
+using Library.Data.Providers.Collections;
+using Library.Data.Providers.Items;
+using Library.Data.Providers.UserGroups;
+using Library.Data.Providers.Vendors;
+using Library.Data.Repository.Items;
+using Library.Domain.Models;
+using Library.Services.Exceptions;
+using Library.Services.Items;
+using Library.Services.Network;
+using Xunit;
+
+namespace Library.Tests.Data
+{
+    public class CatalogueTests : IClassFixture<ProgramFixture>
+    {
+        private readonly ProgramFixture _program;
+
+        public CatalogueTests(ProgramFixture program)
+        {
+            _program = program;
+        }
+
+        [Fact]
+        public async Task SyncedCatalogueIsReadBackFromTheDatabaseByNewProviders()
+        {
+            await _program.SyncAsync();
+
+            using var restarted = Bootstrapper.CreateContainer(_program.Server.BaseUrl);
+            var database = restarted.Locate<DatabaseProvider>();
+            await database.InitializeDatabaseAsync();
+            Assert.False(database.IsDataBaseRecreated);
+            await restarted.Locate<Logic.UpdateProviders.IUpdateProvidersService>().InitializeAllAsync();
+
+            var vendors = (await restarted.Locate<IVendorsProvider>().GetItemsAsync()).Value;
+            Assert.Equal(new[] { "First Vendor", "Second Vendor" }, vendors.Select(v => v.EnglishName).OrderBy(n => n));
+            var chairs = (await restarted.Locate<ICategoriesProvider>().GetItemByIdAsync(2)).Value;
+            Assert.Equal("Furniture", chairs.Parent.EnglishName);
+            var free = (await restarted.Locate<ICategoriesProvider>().GetItemByIdAsync(4)).Value;
+            Assert.True(free.IsFree);
+
+            var chair = (await restarted.Locate<IItemsProvider>().GetItemByIdAsync("chair")).Value;
+            Assert.Equal(("Chair", "First Vendor", "Chairs", ItemState.NotCached), (chair.EnglishName, chair.Vendor.EnglishName, chair.Category.EnglishName, chair.State));
+            Assert.Equal(new[] { ItemMaterial.Concrete, ItemMaterial.Paper }, chair.ItemMaterials.ToArray());
+            Assert.Equal(new[] { "chair", "stool" }, (await restarted.Locate<IItemsProvider>().GetItemsAsync(2)).Value.Select(i => i.Id).Concat(
+                (await restarted.Locate<IItemsProvider>().GetItemsAsync(4)).Value.Select(i => i.Id)));
+            Assert.Equal(5, (await restarted.Locate<IItemsRepository>().GetItemsByIdAsync(new[] { "chair", "table", "lamp", "script", "stool" })).Value.Count());
+        }
+
+        [Fact]
+        public async Task CollectionsAreKeptOnTheServerAndInTheDatabase()
+        {
+            await _program.SyncAsync();
+            var token = _program.Settings.Token;
+            var collections = _program.Locate<ICollectionsProvider>();
+
+            var kitchen = (await collections.AddCollectionAsync(token, "Kitchen")).Value;
+            Assert.False((await collections.UpdateCollectionAsync(token, kitchen.Id, "Kitchen 2")).IsFaulted);
+            var added = (await collections.AddCollectionItemAsync(token, kitchen.Id, "chair")).Value;
+            Assert.Equal("chair", added.Item.Id);
+            await collections.AddCollectionItemAsync(token, kitchen.Id, "lamp");
+            Assert.True((await collections.AddShareCollectionAsync(token, kitchen.Id)).Value.CanBeShared);
+            var copy = (await collections.AddCopyCollectionAsync(token, kitchen.Id)).Value;
+            Assert.Equal(new[] { "chair", "lamp" }, copy.Items.Select(i => i.Item.Id).OrderBy(i => i));
+            Assert.False((await collections.DeleteCollectionItemAsync(token, kitchen.Id, added)).IsFaulted);
+
+            // the server, the cache and a provider reading the database agree
+            var server = (await _program.Locate<Services.Collections.ICollectionsService>().GetCollectionAsync(token, kitchen.Id)).Value;
+            var cached = (await collections.GetCollectionAsync(kitchen.Id)).Value;
+            var reread = _program.Container.Locate<CollectionsProvider>();
+            await reread.InitializeCacheAsync();
+            var stored = (await reread.GetCollectionAsync(kitchen.Id)).Value;
+            foreach (var names in new[] { server.Items.Select(i => i.Id), cached.Items.Select(i => i.Item.Id), stored.Items.Select(i => i.Item.Id) })
+                Assert.Equal(new[] { "lamp" }, names);
+            Assert.Equal("Kitchen 2", stored.Name);
+
+            Assert.False((await collections.DeleteCollectionAllItemsAsync(token, copy.Id)).IsFaulted);
+            Assert.Empty((await collections.GetCollectionAsync(copy.Id)).Value.Items);
+            Assert.False((await collections.DeleteCollectionAsync(token, copy.Id)).IsFaulted);
+            Assert.True((await collections.GetCollectionAsync(copy.Id)).IsFaulted);
+        }
+
+        [Fact]
+        public async Task AnUnknownCollectionAndAServerFailureChangeNothing()
+        {
+            await _program.SyncAsync();
+            var collections = _program.Locate<ICollectionsProvider>();
+            var before = (await collections.GetCollectionsAsync()).Value.Count;
+
+            Assert.IsType<System.Collections.Generic.KeyNotFoundException>((await collections.DeleteAccessCollectionAsync(_program.Settings.Token, 987654)).Exception);
+            Assert.True((await collections.AddCollectionItemAsync(_program.Settings.Token, 987654, "chair")).IsFaulted);
+            Assert.Equal(before, (await collections.GetCollectionsAsync()).Value.Count);
+
+            // a bad token fails the sync before any cache is changed
+            var vendors = (await _program.Locate<IVendorsProvider>().GetItemsAsync()).Value.Count;
+            var result = await _program.Locate<Logic.UpdateProviders.IUpdateProvidersService>().UpdateAllAsync(_program.Settings.Email, "bad token");
+            Assert.True(result.IsFaulted);
+            Assert.Equal(vendors, (await _program.Locate<IVendorsProvider>().GetItemsAsync()).Value.Count);
+        }
+
+        [Fact]
+        public async Task CategoryImageIsDownloadedValidatedAndReused()
+        {
+            await _program.SyncAsync();
+            var categories = _program.Locate<ICategoriesProvider>();
+            var chairs = (await categories.GetItemByIdAsync(2)).Value;
+
+            Assert.False((await categories.DownloadImageAsync(chairs)).IsFaulted);
+            var image = chairs.MainImage.SmallImage;
+            Assert.Equal(Path.Combine(_program.Settings.LibraryPath, "Cache", "2", "Images", "170.png"), image);
+            var downloads = _program.Server.Requests.Count(r => r == "GET api/v1/images/categories/2");
+
+            Assert.False((await categories.DownloadImageAsync(chairs)).IsFaulted);
+            Assert.Equal(image, chairs.MainImage.SmallImage);
+            Assert.Equal(downloads, _program.Server.Requests.Count(r => r == "GET api/v1/images/categories/2"));
+
+            File.WriteAllText(image, "not an image");
+            Assert.False((await categories.DownloadImageAsync(chairs)).IsFaulted);
+            Assert.Equal(downloads + 1, _program.Server.Requests.Count(r => r == "GET api/v1/images/categories/2"));
+        }
+
+        [Fact]
+        public async Task UserGroupsAreFetchedOnceAndRefreshed()
+        {
+            var groups = _program.Locate<IUserGroupsProvider>();
+            Assert.Equal(new[] { "Authors" }, (await groups.GetGroupsAsync(_program.Settings.Token)).Value.Select(g => g.Name));
+            var calls = _program.Server.Requests.Count(r => r == "GET api/v1/usergroups");
+            await groups.GetGroupsAsync(_program.Settings.Token);
+            Assert.Equal(calls, _program.Server.Requests.Count(r => r == "GET api/v1/usergroups"));
+
+            Assert.Equal(new[] { "Authors" }, (await groups.UpdateGroupsAsync(_program.Settings.Token)).Value.Select(g => g.Name));
+            Assert.Equal(calls + 1, _program.Server.Requests.Count(r => r == "GET api/v1/usergroups"));
+        }
+
+        [Fact]
+        public async Task ItemsServiceSearchesAndLinksAndTheNetworkIsChecked()
+        {
+            Assert.True(await _program.Locate<INetworkCheckService>().GetIsConnectedAsync());
+
+            var items = _program.Locate<IItemsService>();
+            Assert.Equal(new[] { "lamp" }, (await items.SearchAsync(null, 1, "lam", null)).Value.Select(i => i.Id));
+            var link = (await items.GetItemLinkAsync("chair")).Value;
+            Assert.Equal(32, link.Hash.Length);
+            Assert.EndsWith("files/chair.zip", link.Link);
+            Assert.IsType<ItemsServiceException>((await items.GetItemLinkAsync("missing")).Exception);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using Grace.DependencyInjection;
+using Library.Data.Database;
+using Library.Logic.RegistrySettingsProvider;
+using Library.Logic.UpdateProviders;
+using LibraryServer;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Library.Tests
+{
+    /// <summary>
+    /// The program's container pointed at the replacement server, with its data in a temporary folder and the
+    /// user of the seed signed in; analytics hits go to the server through the proxy of the run.
+    /// </summary>
+    public sealed class ProgramFixture : IDisposable
+    {
+        public ProgramFixture()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "library-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
+            Server = new Server();
+            Server.Start();
+            WebRequest.DefaultWebProxy = new WebProxy(Server.BaseUrl, true);
+
+            Container = Bootstrapper.CreateContainer(Server.BaseUrl);
+            Settings = Locate<IRegistrySettingsProvider>();
+            Settings.LibraryPath = Path.Combine(Folder, "Library");
+            Settings.Email = ServerFixture.Email;
+            Settings.Token = Locate<Library.Api.Users.IUsersApi>().LoginAsync(ServerFixture.Email, ServerFixture.Password, "hardware", "en").Result.Result;
+            Locate<DatabaseProvider>().InitializeDatabaseAsync().Wait();
+            Locate<IUpdateProvidersService>().InitializeAllAsync().Wait();
+        }
+
+        public string Folder { get; }
+        public Server Server { get; }
+        public DependencyInjectionContainer Container { get; }
+        public IRegistrySettingsProvider Settings { get; }
+
+        public T Locate<T>() => Container.Locate<T>();
+
+        public async Task SyncAsync()
+        {
+            var result = await Locate<IUpdateProvidersService>().UpdateAllAsync(Settings.Email, Settings.Token);
+            Assert.False(result.IsFaulted, result.Exception?.ToString());
+        }
+
+        public void Dispose()
+        {
+            Container.Dispose();
+            Server.Dispose();
+        }
+    }
+}
