@@ -74,7 +74,14 @@ using Library.Services.Items;
 using Library.Services.Network;
 using Library.Services.News;
 using Library.Services.Vendors;
+using Library.Wpf.Helpers;
 using Library.Wpf.PartedText.Builders;
+using Library.Logic.Buttons;
+using Library.Logic.DropFirstImage;
+using Library.Logic.ImageDragAndDrop;
+using Library.Logic.ItemDragAndDrop;
+using Library.Logic.MaxVersionChecker;
+using Library.Logic.Restart;
 
 namespace Library
 {
@@ -215,6 +222,15 @@ namespace Library
                 block.RegisterSingleton<IFormFilter, FormFilter>();
                 block.RegisterSingleton<IMaterialFilter, MaterialFilter>();
                 block.RegisterSingleton<IVendorFilter, VendorFilter>();
+                block.RegisterSingleton<IMaxVersionChecker, MaxVersionChecker>();
+                block.RegisterSingleton<IButtonsInListPageVisibilityProvider, ButtonsInListPageVisibilityProvider>();
+                block.RegisterSingleton<IButtonsInShowItemVisibilityProvider, ButtonsInShowItemVisibilityProvider>();
+                block.RegisterSingleton<IDropFirstImageLockProvider, DropFirstImageLockProvider>();
+                block.RegisterSingleton<IImageDragAndDropLockProvider, ImageDragAndDropLockProvider>();
+                block.RegisterSingleton<IItemDragAndDropLockProvider, ItemDragAndDropLockProvider>();
+                block.RegisterSingleton<ISendToMaxVisibilityProvider, SendToMaxVisibilityProvider>();
+                block.RegisterSingleton<IDispatcherHelper, DispatcherHelperWrapper>();
+                block.RegisterSingleton<IRestartProvider, RestartProvider>();
             });
 
             return container;

@@ -137,7 +137,8 @@ namespace LibraryServer
                 var request = new Request(context.Request);
                 lock (_lock) Requests.Add($"{request.Method} {request.Path}");
 
-                var route = _routes.FirstOrDefault(r => r.Method == request.Method && r.Path.IsMatch(request.Path));
+                var method = request.Method == "HEAD" ? "GET" : request.Method;
+                var route = _routes.FirstOrDefault(r => r.Method == method && r.Path.IsMatch(request.Path));
                 object result;
                 if (route.Handle == null)
                 {
@@ -160,9 +161,15 @@ namespace LibraryServer
                 var reply = result as Reply ?? new Reply(200, result);
                 response.StatusCode = reply.Status;
                 var body = reply.Bytes ?? (reply.Body == null ? Array.Empty<byte>() : Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply.Body)));
+                if (reply.Bytes != null && Regex.Match(context.Request.Headers["Range"] ?? "", @"bytes=(\d+)-") is { Success: true } range)
+                {
+                    body = body.Skip(int.Parse(range.Groups[1].Value)).ToArray();
+                    response.StatusCode = 206;
+                }
+
                 response.ContentType = reply.ContentType;
                 response.ContentLength64 = body.Length;
-                response.OutputStream.Write(body, 0, body.Length);
+                if (request.Method != "HEAD") response.OutputStream.Write(body, 0, body.Length);
             }
             catch (Exception e)
             {
@@ -440,8 +447,8 @@ namespace LibraryServer
             view["ItemMapping"] = item["ItemMapping"] ?? 1;
             foreach (JObject image in view["Images"])
             {
-                image["SmallExt"] = "png";
-                image["LargeExt"] = "png";
+                image["SmallExt"] = ".png";
+                image["LargeExt"] = ".png";
             }
 
             return view;

@@ -43,10 +43,12 @@ namespace Library.Logic.CacheFileProvider
             Task.Run(() =>
                      {
                          // Only the Images folder of each item folder directly under Cache is
-                         // scanned, and only files ImageHelper accepts are removed.
+                         // scanned (a folder without one is passed over), and only files ImageHelper
+                         // accepts are removed.
                          var allImagesPaths = Directory.GetDirectories(cachePath)
-                                                       .Select(itemPath => Directory.GetFiles(Path.Combine(itemPath, @"Images")))
-                                                       .SelectMany(itemsFiles => itemsFiles)
+                                                       .Select(itemPath => Path.Combine(itemPath, @"Images"))
+                                                       .Where(Directory.Exists)
+                                                       .SelectMany(Directory.GetFiles)
                                                        .Where(ImageHelper.IsImage);
                          // Each file is removed in its own SafeCall.
                          allImagesPaths.ForEach(filePath => ActionHelper.SafeCall(() => _fileProvider.RemoveFile(filePath)));

@@ -160,6 +160,7 @@ namespace Library.Logic.Network
             // This check must run before any path is built from item.Name, so a name containing
             // relative segments cannot write outside the chosen root.
             EnsureInsideFolder(rootPath, itemFolder);
+            itemFolder.CreateDirectoryIfMissing();
 
             var archivePath = EnsureInsideFolder(itemFolder, Path.Combine(itemFolder, item.Name + ".7z"));
             var imagePathWithoutExtension = EnsureInsideFolder(itemFolder, Path.Combine(itemFolder, item.Name));

@@ -35,7 +35,7 @@ namespace Library.Tests.Data
             var database = restarted.Locate<DatabaseProvider>();
             await database.InitializeDatabaseAsync();
             Assert.False(database.IsDataBaseRecreated);
-            await restarted.Locate<Logic.UpdateProviders.IUpdateProvidersService>().InitializeAllAsync();
+            await restarted.Locate<Library.Logic.UpdateProviders.IUpdateProvidersService>().InitializeAllAsync();
 
             var vendors = (await restarted.Locate<IVendorsProvider>().GetItemsAsync()).Value;
             Assert.Equal(new[] { "First Vendor", "Second Vendor" }, vendors.Select(v => v.EnglishName).OrderBy(n => n));
@@ -98,7 +98,7 @@ namespace Library.Tests.Data
 
             // a bad token fails the sync before any cache is changed
             var vendors = (await _program.Locate<IVendorsProvider>().GetItemsAsync()).Value.Count;
-            var result = await _program.Locate<Logic.UpdateProviders.IUpdateProvidersService>().UpdateAllAsync(_program.Settings.Email, "bad token");
+            var result = await _program.Locate<Library.Logic.UpdateProviders.IUpdateProvidersService>().UpdateAllAsync(_program.Settings.Email, "bad token");
             Assert.True(result.IsFaulted);
             Assert.Equal(vendors, (await _program.Locate<IVendorsProvider>().GetItemsAsync()).Value.Count);
         }
