@@ -70,21 +70,21 @@ namespace Library.Tests.Api
             var items = parts.SelectMany(p => p.Result).ToList();
             Assert.Equal(info.TotalCount, items.Count);
             Assert.Equal(items.Count, items.Select(i => i.Id).Distinct().Count());
-            Assert.Equal(new[] { "chair", "stool" }, (await Client.ItemsApi.GetPartAsync(0, categoryId: 2)).Result.Select(i => i.Id).Concat((await Client.ItemsApi.GetPartAsync(0, categoryId: 4)).Result.Select(i => i.Id)));
+            Assert.Equal(new[] { Seed.Chair, Seed.Stool }, (await Client.ItemsApi.GetPartAsync(0, categoryId: 2)).Result.Select(i => i.Id).Concat((await Client.ItemsApi.GetPartAsync(0, categoryId: 4)).Result.Select(i => i.Id)));
 
-            Assert.Equal(new[] { "chair" }, (await Client.ItemsApi.SearchAsync(searchQuery: "CHAIR")).Result.Select(i => i.Id));
-            Assert.Equal(new[] { "chair", "stool" }, (await Client.ItemsApi.SearchAsync(colorIndexes: new[] { 3 })).Result.Select(i => i.Id));
+            Assert.Equal(new[] { Seed.Chair }, (await Client.ItemsApi.SearchAsync(searchQuery: "CHAIR")).Result.Select(i => i.Id));
+            Assert.Equal(new[] { Seed.Chair, Seed.Stool }, (await Client.ItemsApi.SearchAsync(colorIndexes: new[] { 3 })).Result.Select(i => i.Id));
             Assert.Empty((await Client.ItemsApi.SearchAsync(categoryId: 3, searchQuery: "chair")).Result);
 
-            var item = (await Client.ItemsApi.GetItemAsync("chair")).Result;
+            var item = (await Client.ItemsApi.GetItemAsync(Seed.Chair)).Result;
             Assert.Equal("Chair", item.EnglishName);
             Assert.Equal(new[] { 11, 12 }, item.Images.Select(i => i.Id));
 
-            var tags = (await Client.ItemsApi.GetItemTagsAsync("chair")).Result;
+            var tags = (await Client.ItemsApi.GetItemTagsAsync(Seed.Chair)).Result;
             Assert.Equal(new[] { "wood", "chair" }, tags.ItemTags.Select(t => t.Name));
             Assert.Equal(new[] { "chair" }, tags.CategoryTags.Select(t => t.Name));
 
-            var link = (await Client.ItemsApi.GetItemLinkAsync("chair")).Result;
+            var link = (await Client.ItemsApi.GetItemLinkAsync(Seed.Chair)).Result;
             using var web = new WebClient();
             using var md5 = MD5.Create();
             Assert.Equal(link.Hash, string.Concat(md5.ComputeHash(web.DownloadData(link.Link)).Select(b => b.ToString("x2"))));
@@ -95,11 +95,11 @@ namespace Library.Tests.Api
         public async Task DropsAreCountedPerUser()
         {
             var token = await _fixture.LoginAsync();
-            var first = (await Client.ItemsApi.PostDropItemAsync("chair", token)).Result;
-            var second = (await Client.ItemsApi.PostDropFreeItemAsync("chair", token)).Result;
+            var first = (await Client.ItemsApi.PostDropItemAsync(Seed.Chair, token)).Result;
+            var second = (await Client.ItemsApi.PostDropFreeItemAsync(Seed.Chair, token)).Result;
             Assert.Equal(first.Used + 1, second.Used);
-            Assert.Equal(ResponseStatus.Error, (await Client.ItemsApi.PostDropPaidItemAsync("chair", token)).Status);
-            Assert.True((await Client.ItemsApi.PostDropPaidItemAsync("table", token)).Result.Used > second.Used);
+            Assert.Equal(ResponseStatus.Error, (await Client.ItemsApi.PostDropPaidItemAsync(Seed.Chair, token)).Status);
+            Assert.True((await Client.ItemsApi.PostDropPaidItemAsync(Seed.Table, token)).Result.Used > second.Used);
         }
 
         [Fact]
@@ -141,12 +141,12 @@ namespace Library.Tests.Api
         public async Task VotesAndComplaints()
         {
             var token = await _fixture.LoginAsync();
-            var voted = (await Client.ItemsApi.VoteAsync("lamp", new ItemVoteRequest { Direction = ItemVoteDirection.Dislike }, token)).Result;
+            var voted = (await Client.ItemsApi.VoteAsync(Seed.Lamp, new ItemVoteRequest { Direction = ItemVoteDirection.Dislike }, token)).Result;
             Assert.Equal((1, ItemVoteDirection.Dislike), (voted.Dislikes, voted.Direction));
-            Assert.Equal(1, (await Client.ItemsApi.GetVotingStatusAsync("lamp")).Result.Dislikes);
+            Assert.Equal(1, (await Client.ItemsApi.GetVotingStatusAsync(Seed.Lamp)).Result.Dislikes);
 
-            var complaint = (await Client.ComplaintsApi.AddAsync("lamp", 2, "low quality", token)).Result;
-            Assert.Equal(complaint.Id, (await Client.ComplaintsApi.GetAsync("lamp", token)).Result.Id);
+            var complaint = (await Client.ComplaintsApi.AddAsync(Seed.Lamp, 2, "low quality", token)).Result;
+            Assert.Equal(complaint.Id, (await Client.ComplaintsApi.GetAsync(Seed.Lamp, token)).Result.Id);
         }
 
         [Fact]
@@ -156,22 +156,22 @@ namespace Library.Tests.Api
             var api = Client.CollectionsApi;
             var created = (await api.AddCollectionAsync(token, new CollectionRequest { Name = "Kitchen" })).Result;
             Assert.Equal("Kitchen", (await api.EditCollectionAsync(token, created.Id, new CollectionRequest { Name = "Kitchen" })).Result.Name);
-            var added = (await api.AddItemCollectionAsync(token, created.Id, "chair")).Result;
-            Assert.Equal("chair", added.Id);
-            Assert.Equal(new[] { "chair" }, added.Collection.Items.Select(i => i.Id));
+            var added = (await api.AddItemCollectionAsync(token, created.Id, Seed.Chair)).Result;
+            Assert.Equal(Seed.Chair, added.Id);
+            Assert.Equal(new[] { Seed.Chair }, added.Collection.Items.Select(i => i.Id));
             Assert.Equal(created.Id, (await api.GetCollectionsInfoAsync(token)).Result.Single(c => c.Id == created.Id).Id);
             Assert.True((await api.AddShareCollectionAsync(token, created.Id)).Result.CanBeShared);
 
             var other = (await Client.UsersApi.RegisterAsync("reader@example.com", "Reader", "pw", "hw", "en")).Result.AccessToken;
             Assert.Equal("User", (await api.AddAccessCollectionAsync(other, created.Id)).Result.OwnerName);
             var copy = (await api.AddCopyCollectionAsync(other, created.Id)).Result;
-            Assert.Equal(new[] { "chair" }, copy.Items.Select(i => i.Id));
+            Assert.Equal(new[] { Seed.Chair }, copy.Items.Select(i => i.Id));
             Assert.Equal(ResponseStatus.Ok, (await api.DeleteAccessCollectionAsync(other, created.Id)).Status);
             var notFound = await Assert.ThrowsAsync<SendRequestException<Response>>(() => api.DeleteAccessCollectionAsync(other, created.Id));
             Assert.Equal(HttpStatusCode.Conflict, notFound.StatusCode);
 
-            Assert.Empty((await api.DeleteItemCollectionAsync(token, created.Id, "chair")).Result.Items);
-            await api.AddItemCollectionAsync(token, created.Id, "lamp");
+            Assert.Empty((await api.DeleteItemCollectionAsync(token, created.Id, Seed.Chair)).Result.Items);
+            await api.AddItemCollectionAsync(token, created.Id, Seed.Lamp);
             Assert.Empty((await api.DeleteAllItemsCollectionAsync(token, created.Id)).Result.Items);
             Assert.False((await api.DeleteShareCollectionAsync(token, created.Id)).Result.CanBeShared);
             Assert.Equal(ResponseStatus.Ok, (await api.DeleteCollectionAsync(token, created.Id)).Status);
@@ -191,13 +191,13 @@ namespace Library.Tests.Api
         public async Task PurchasesAnswerUnpaidUntilTheTestMarksThemPaid()
         {
             var token = (await Client.UsersApi.RegisterAsync("buyer@example.com", "Buyer", "pw", "hw", "en")).Result.AccessToken;
-            var bought = (await Client.PurchasesApi.PurchaseAsync(token, new[] { "table" })).Result;
+            var bought = (await Client.PurchasesApi.PurchaseAsync(token, new[] { Seed.Table })).Result;
             Assert.False(bought.Paid);
             Assert.StartsWith(_fixture.Server.BaseUrl, bought.ReturnUrl);
             Assert.Empty((await Client.PurchasesApi.GetActivePurchasesAsync(token)).Result);
 
             _fixture.Server.MarkPaid("buyer@example.com");
-            Assert.Equal(new[] { "table" }, (await Client.PurchasesApi.GetActivePurchasesAsync(token)).Result.Select(p => p.ItemId));
+            Assert.Equal(new[] { Seed.Table }, (await Client.PurchasesApi.GetActivePurchasesAsync(token)).Result.Select(p => p.ItemId));
         }
 
         [Fact]

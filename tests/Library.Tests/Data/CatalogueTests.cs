@@ -44,12 +44,12 @@ namespace Library.Tests.Data
             var free = (await restarted.Locate<ICategoriesProvider>().GetItemByIdAsync(4)).Value;
             Assert.True(free.IsFree);
 
-            var chair = (await restarted.Locate<IItemsProvider>().GetItemByIdAsync("chair")).Value;
+            var chair = (await restarted.Locate<IItemsProvider>().GetItemByIdAsync(Seed.Chair)).Value;
             Assert.Equal(("Chair", "First Vendor", "Chairs", ItemState.NotCached), (chair.EnglishName, chair.Vendor.EnglishName, chair.Category.EnglishName, chair.State));
             Assert.Equal(new[] { ItemMaterial.Concrete, ItemMaterial.Paper }, chair.ItemMaterials.ToArray());
-            Assert.Equal(new[] { "chair", "stool" }, (await restarted.Locate<IItemsProvider>().GetItemsAsync(2)).Value.Select(i => i.Id).Concat(
+            Assert.Equal(new[] { Seed.Chair, Seed.Stool }, (await restarted.Locate<IItemsProvider>().GetItemsAsync(2)).Value.Select(i => i.Id).Concat(
                 (await restarted.Locate<IItemsProvider>().GetItemsAsync(4)).Value.Select(i => i.Id)));
-            Assert.Equal(5, (await restarted.Locate<IItemsRepository>().GetItemsByIdAsync(new[] { "chair", "table", "lamp", "script", "stool" })).Value.Count());
+            Assert.Equal(5, (await restarted.Locate<IItemsRepository>().GetItemsByIdAsync(new[] { Seed.Chair, Seed.Table, Seed.Lamp, Seed.Script, Seed.Stool })).Value.Count());
         }
 
         [Fact]
@@ -61,12 +61,12 @@ namespace Library.Tests.Data
 
             var kitchen = (await collections.AddCollectionAsync(token, "Kitchen")).Value;
             Assert.False((await collections.UpdateCollectionAsync(token, kitchen.Id, "Kitchen 2")).IsFaulted);
-            var added = (await collections.AddCollectionItemAsync(token, kitchen.Id, "chair")).Value;
-            Assert.Equal("chair", added.Item.Id);
-            await collections.AddCollectionItemAsync(token, kitchen.Id, "lamp");
+            var added = (await collections.AddCollectionItemAsync(token, kitchen.Id, Seed.Chair)).Value;
+            Assert.Equal(Seed.Chair, added.Item.Id);
+            await collections.AddCollectionItemAsync(token, kitchen.Id, Seed.Lamp);
             Assert.True((await collections.AddShareCollectionAsync(token, kitchen.Id)).Value.CanBeShared);
             var copy = (await collections.AddCopyCollectionAsync(token, kitchen.Id)).Value;
-            Assert.Equal(new[] { "chair", "lamp" }, copy.Items.Select(i => i.Item.Id).OrderBy(i => i));
+            Assert.Equal(new[] { Seed.Chair, Seed.Lamp }, copy.Items.Select(i => i.Item.Id).OrderBy(i => i));
             Assert.False((await collections.DeleteCollectionItemAsync(token, kitchen.Id, added)).IsFaulted);
 
             // the server, the cache and a provider reading the database agree
@@ -76,7 +76,7 @@ namespace Library.Tests.Data
             await reread.InitializeCacheAsync();
             var stored = (await reread.GetCollectionAsync(kitchen.Id)).Value;
             foreach (var names in new[] { server.Items.Select(i => i.Id), cached.Items.Select(i => i.Item.Id), stored.Items.Select(i => i.Item.Id) })
-                Assert.Equal(new[] { "lamp" }, names);
+                Assert.Equal(new[] { Seed.Lamp }, names);
             Assert.Equal("Kitchen 2", stored.Name);
 
             Assert.False((await collections.DeleteCollectionAllItemsAsync(token, copy.Id)).IsFaulted);
@@ -93,7 +93,7 @@ namespace Library.Tests.Data
             var before = (await collections.GetCollectionsAsync()).Value.Count;
 
             Assert.IsType<System.Collections.Generic.KeyNotFoundException>((await collections.DeleteAccessCollectionAsync(_program.Settings.Token, 987654)).Exception);
-            Assert.True((await collections.AddCollectionItemAsync(_program.Settings.Token, 987654, "chair")).IsFaulted);
+            Assert.True((await collections.AddCollectionItemAsync(_program.Settings.Token, 987654, Seed.Chair)).IsFaulted);
             Assert.Equal(before, (await collections.GetCollectionsAsync()).Value.Count);
 
             // a bad token fails the sync before any cache is changed
@@ -143,10 +143,10 @@ namespace Library.Tests.Data
             Assert.True(await _program.Locate<INetworkCheckService>().GetIsConnectedAsync());
 
             var items = _program.Locate<IItemsService>();
-            Assert.Equal(new[] { "lamp" }, (await items.SearchAsync(null, 1, "lam", null)).Value.Select(i => i.Id));
-            var link = (await items.GetItemLinkAsync("chair")).Value;
+            Assert.Equal(new[] { Seed.Lamp }, (await items.SearchAsync(null, 1, "lam", null)).Value.Select(i => i.Id));
+            var link = (await items.GetItemLinkAsync(Seed.Chair)).Value;
             Assert.Equal(32, link.Hash.Length);
-            Assert.EndsWith("files/chair.zip", link.Link);
+            Assert.EndsWith("files/" + Seed.Chair + ".zip", link.Link);
             Assert.IsType<ItemsServiceException>((await items.GetItemLinkAsync("missing")).Exception);
         }
     }

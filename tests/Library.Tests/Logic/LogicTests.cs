@@ -127,10 +127,10 @@ namespace Library.Tests.Logic
         [Fact]
         public async Task MaxScriptIsMadeForAnItemAndCleanedUp()
         {
-            var chair = await DownloadAsync("chair");
+            var chair = await DownloadAsync(Seed.Chair);
             var script = (await _program.Locate<IScriptGenerator>().GenerateAsync(chair, ItemUseType.SendTo3dsMax)).Value;
             var text = File.ReadAllText(script);
-            Assert.Contains($"@\"{Path.Combine(_program.Settings.LibraryPath, "Cache", "chair", "Chair.max")}\"", text);
+            Assert.Contains($"@\"{Path.Combine(_program.Settings.LibraryPath, "Cache", Seed.Chair, "Chair.max")}\"", text);
             Assert.Contains("\"send\"", text);
             Assert.Contains("\"Model\"", text);
 
@@ -181,7 +181,7 @@ namespace Library.Tests.Logic
             var furniture = (await _program.Locate<Library.Data.Providers.Categories.ICategoriesProvider>().GetItemByIdAsync(1)).Value;
             var states = await _program.Locate<ICategoryDownloader>().DownloadCategoryAsync(furniture, folder, true, false, false, 2);
 
-            Assert.Equal(new[] { "lamp", "chair" }, states.Select(s => s.Item.Id));
+            Assert.Equal(new[] { Seed.Lamp, Seed.Chair }, states.Select(s => s.Item.Id));
             Assert.All(states, s => Assert.Equal(ItemState.Completed, s.ItemState));
             Assert.Equal(2, Directory.GetFiles(folder, "*.7z", SearchOption.AllDirectories).Length);
             Assert.Equal(3, Directory.GetFiles(folder, "*.png", SearchOption.AllDirectories).Count(f => Path.GetFileName(Path.GetDirectoryName(f)) == "images"));
@@ -190,14 +190,14 @@ namespace Library.Tests.Logic
         [Fact]
         public async Task CachedImagesAreRemovedAndHashesChecked()
         {
-            var chair = await DownloadAsync("chair");
+            var chair = await DownloadAsync(Seed.Chair);
             Assert.False((await _program.Locate<IItemsProvider>().DownloadImageAsync(chair, Domain.Enums.ImageSize.Small)).IsFaulted);
             Assert.True(File.Exists(chair.MainImage.SmallImage));
 
             await _program.Locate<ICacheFileProvider>().RemoveImagesInCacheAsync();
             for (var wait = 0; wait < 50 && File.Exists(chair.MainImage.SmallImage); wait++) await Task.Delay(100);
             Assert.False(File.Exists(chair.MainImage.SmallImage));
-            Assert.True(File.Exists(Path.Combine(_program.Settings.LibraryPath, "Cache", "chair", "Chair.max")));
+            Assert.True(File.Exists(Path.Combine(_program.Settings.LibraryPath, "Cache", Seed.Chair, "Chair.max")));
 
             var file = Path.Combine(_program.Folder, "hashed");
             File.WriteAllText(file, "abc");
