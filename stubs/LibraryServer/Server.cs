@@ -57,7 +57,7 @@ namespace LibraryServer
             // Any host name, so that it also serves as the proxy of the analytics endpoint.
             _listener.Prefixes.Add($"http://*:{port}/");
 
-            _seed = JObject.Parse(File.ReadAllText(seedPath ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json")));
+            _seed = JObject.Parse(File.ReadAllText(seedPath ?? Path.Combine(Path.GetDirectoryName(new Uri(typeof(Server).Assembly.CodeBase).LocalPath), "seed.json")));
             _png = Convert.FromBase64String((string)_seed["Png"]);
             _lastUpdateAt = (DateTime)_seed["LastUpdateAt"];
             _categories = _seed["Categories"].Cast<JObject>().ToList();

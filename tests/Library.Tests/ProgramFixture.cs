@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using System.Net;
 using System.Threading.Tasks;
 using Grace.DependencyInjection;
 using Library.Data.Database;
+using Library.Logic.ApplicationInfo;
 using Library.Logic.RegistrySettingsProvider;
 using Library.Logic.UpdateProviders;
 using LibraryServer;
@@ -25,9 +25,11 @@ namespace Library.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
             Server = new Server();
             Server.Start();
-            WebRequest.DefaultWebProxy = new WebProxy(Server.BaseUrl, true);
+            Environment.SetEnvironmentVariable("http_proxy", Server.BaseUrl);
+            Environment.SetEnvironmentVariable("no_proxy", "localhost");
 
             Container = Bootstrapper.CreateContainer(Server.BaseUrl);
+            Container.Configure(block => block.ExportInstance<IEntryAssemblyProvider>(new ProgramAssembly()));
             Settings = Locate<IRegistrySettingsProvider>();
             Settings.LibraryPath = Path.Combine(Folder, "Library");
             Settings.Email = ServerFixture.Email;
@@ -53,6 +55,14 @@ namespace Library.Tests
         {
             Container.Dispose();
             Server.Dispose();
+        }
+
+        /// <summary>
+        /// The program's assembly, which the test host's domain lacks as its entry assembly.
+        /// </summary>
+        private sealed class ProgramAssembly : IEntryAssemblyProvider
+        {
+            public System.Runtime.InteropServices._Assembly Get() => typeof(Program).Assembly;
         }
     }
 }

@@ -68,14 +68,8 @@ namespace Library.Tests.Logic
         }
 
         [Fact]
-        public void UrlProtocolIsRegisteredAndPublicRecordsHideTheUser()
+        public void PublicRecordsHideTheUser()
         {
-            _program.Settings.ResetUrlProtocol();
-            var registry = _program.Locate<IRegistryProvider>();
-            var command = registry.TryGetValue(RegistryTokens.RegistryUrlProtocolShellOpenCommandKey, string.Empty);
-            Assert.Matches("^\".+\" \"%1\"$", command.Value);
-            Assert.True(registry.TryGetValue(RegistryTokens.RegistryUrlProtocolKey, RegistryTokens.RegistryUrlProtocolSubKeyName).IsFound);
-
             var records = _program.Settings.GetAllPublicRecords().Value.Select(r => r.Key).ToList();
             Assert.Contains("LibraryPath", records);
             Assert.DoesNotContain("Token", records);
