@@ -28,8 +28,7 @@ namespace Library.Tests
             Environment.SetEnvironmentVariable("http_proxy", Server.BaseUrl);
             Environment.SetEnvironmentVariable("no_proxy", "localhost");
 
-            Container = Bootstrapper.CreateContainer(Server.BaseUrl);
-            Container.Configure(block => block.ExportInstance<IEntryAssemblyProvider>(new ProgramAssembly()));
+            Container = CreateContainer();
             Settings = Locate<IRegistrySettingsProvider>();
             Settings.LibraryPath = Path.Combine(Folder, "Library");
             Settings.Email = ServerFixture.Email;
@@ -44,6 +43,16 @@ namespace Library.Tests
         public IRegistrySettingsProvider Settings { get; }
 
         public T Locate<T>() => Container.Locate<T>();
+
+        /// <summary>
+        /// A container as the program makes it, as at a restart of the program.
+        /// </summary>
+        public DependencyInjectionContainer CreateContainer()
+        {
+            var container = Bootstrapper.CreateContainer(Server.BaseUrl);
+            container.Configure(block => block.ExportInstance<IEntryAssemblyProvider>(new ProgramAssembly()));
+            return container;
+        }
 
         public async Task SyncAsync()
         {

@@ -31,7 +31,7 @@ namespace Library.Tests.Data
         {
             await _program.SyncAsync();
 
-            using var restarted = Bootstrapper.CreateContainer(_program.Server.BaseUrl);
+            using var restarted = _program.CreateContainer();
             var database = restarted.Locate<DatabaseProvider>();
             await database.InitializeDatabaseAsync();
             Assert.False(database.IsDataBaseRecreated);
