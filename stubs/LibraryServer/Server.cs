@@ -64,10 +64,12 @@ namespace LibraryServer
             _vendors = _seed["Vendors"].Cast<JObject>().ToList();
             foreach (JObject item in _seed["Items"])
             {
-                var files = (JObject)item["Files"];
-                item.Remove("Files");
                 _items[(string)item["Id"]] = item;
-                _archives[(string)item["Id"]] = Zip(files.Properties().ToDictionary(p => p.Name, p => Encoding.UTF8.GetBytes((string)p.Value)));
+                if (item["Files"] is JObject files)
+                {
+                    item.Remove("Files");
+                    _archives[(string)item["Id"]] = Zip(files.Properties().ToDictionary(p => p.Name, p => Encoding.UTF8.GetBytes((string)p.Value)));
+                }
             }
 
             foreach (JObject user in _seed["Users"]) AddUser(user);
@@ -422,7 +424,7 @@ namespace LibraryServer
         private object GetLink(Request r) => WithItem(r, item =>
         {
             var fillHash = string.Equals(r.Query["fillHash"], "True", StringComparison.OrdinalIgnoreCase);
-            return Ok(new { Hash = fillHash ? Md5(_archives[(string)item["Id"]]) : null, Link = $"{BaseUrl}files/{item["Id"]}.zip" });
+            return Ok(new { Hash = fillHash ? Hash(item) : null, Link = $"{BaseUrl}files/{item["Id"]}.zip" });
         });
 
         private object WithItem(Request r, Func<JObject, object> handle) =>
@@ -441,8 +443,8 @@ namespace LibraryServer
             view["IsActive"] = item["IsActive"] ?? true;
             view["IsOnModeration"] = item["IsOnModeration"] ?? false;
             view["Version"] = item["Version"] ?? 1;
-            view["Hash"] = Md5(_archives[(string)item["Id"]]);
-            view["Size"] = _archives[(string)item["Id"]].Length;
+            view["Hash"] = Hash(item);
+            view["Size"] = _archives.TryGetValue((string)item["Id"], out var archive) ? archive.Length : 0;
             view["ItemForm"] = item["ItemForm"] ?? 0;
             view["ItemMapping"] = item["ItemMapping"] ?? 1;
             foreach (JObject image in view["Images"])
@@ -457,6 +459,12 @@ namespace LibraryServer
         #endregion
 
         #region uploads, drops, votes, complaints
+
+        /// <summary>
+        /// The hash the item's data holds, else the one of its archive.
+        /// </summary>
+        private string Hash(JObject item) =>
+            (string)item["Hash"] ?? (_archives.TryGetValue((string)item["Id"], out var archive) ? Md5(archive) : null);
 
         private static string UploadKey(string link) => link?.Split('/').Last() ?? "";
 

@@ -10,5 +10,7 @@ namespace Library.Tests
         public const string Lamp = "7c9e6679-7425-40de-944b-e07fc1f90ae3";
         public const string Script = "7c9e6679-7425-40de-944b-e07fc1f90ae4";
         public const string Stool = "7c9e6679-7425-40de-944b-e07fc1f90ae5";
+        public const string Vase = "7c9e6679-7425-40de-944b-e07fc1f90ae6";
+        public const string Shelf = "7c9e6679-7425-40de-944b-e07fc1f90ae7";
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Library.Api.ItemDownloaderApi;
+using Library.Analytics.Logger;
 using Library.Archives;
 using Library.Data.CacheFolderProvider;
 using Library.Data.Providers.Items;
@@ -9,6 +10,8 @@ using Library.Domain.Models;
 using Library.Infrastructure;
 using Library.Infrastructure.Extensions;
 using Library.Logic.DownloadQueue.Enums;
+using Library.Logic.ExceptionHandler;
+using Library.Logic.ExceptionHandler.Models;
 using Library.Logic.HashSumChecker;
 using Library.Logic.LimitHelpers;
 using Library.Logic.RegistrySettingsProvider;
@@ -36,12 +39,13 @@ namespace Library.Logic.DownloadQueue
         private readonly IDownloadTimeLimitHelper _downloadTimeLimitHelper;
         private readonly IDownloadTotalLimitHelper _downloadTotalLimitHelper;
         private readonly IRegistrySettingsProvider _registrySettingsProvider;
+        private readonly IExceptionHandler _exceptionHandler;
         private readonly AsyncLock _queueLock = new AsyncLock();
 
         public DownloadTaskQueue(IItemsService itemsService, IItemsProvider itemsProvider, IItemDownloaderApi itemDownloaderApi,
             IArchiveExtractor archiveExtractor, ICacheFolderProvider cacheFolderProvider, IHashSumChecker hashSumChecker,
             ISubscriptionProvider subscriptionProvider, IDownloadTimeLimitHelper downloadTimeLimitHelper,
-            IDownloadTotalLimitHelper downloadTotalLimitHelper, IRegistrySettingsProvider registrySettingsProvider)
+            IDownloadTotalLimitHelper downloadTotalLimitHelper, IRegistrySettingsProvider registrySettingsProvider, IExceptionHandler exceptionHandler)
         {
             _itemsService = itemsService;
             _itemsProvider = itemsProvider;
@@ -53,6 +57,7 @@ namespace Library.Logic.DownloadQueue
             _downloadTimeLimitHelper = downloadTimeLimitHelper;
             _downloadTotalLimitHelper = downloadTotalLimitHelper;
             _registrySettingsProvider = registrySettingsProvider;
+            _exceptionHandler = exceptionHandler;
         }
 
         /// <summary>
@@ -82,8 +87,9 @@ namespace Library.Logic.DownloadQueue
 
                     await DownloadAsync(item).ConfigureAwait(false);
                 }
-                catch
+                catch (Exception e)
                 {
+                    _exceptionHandler.HandleException(e, ExceptionType.Handled, false, isUserRequest ? NotificationMode.Notify : NotificationMode.Suppress);
                     if (isCounted)
                     {
                         await _downloadTimeLimitHelper.RestoreOneUseAsync().ConfigureAwait(false);

@@ -6,6 +6,9 @@ using Microsoft.Win32;
 
 namespace Library.OS.Registry
 {
+    /// <summary>
+    /// Values of keys of the current user's hive, the one that the settings and the link protocol use.
+    /// </summary>
     public class RegistryProvider : IRegistryProvider
     {
         public TryGetResult<string> TryGetValue(string keyPath, string valueName)
@@ -25,7 +28,13 @@ namespace Library.OS.Registry
         {
             try
             {
-                Microsoft.Win32.Registry.SetValue(keyPath, valueName, value, valueKind);
+                // Flushed at once, so that another process reads it, as it does on Windows.
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(SubKeyPath(keyPath)))
+                {
+                    key.SetValue(valueName, value, valueKind);
+                    key.Flush();
+                }
+
                 return TryResult.Success;
             }
             catch (Exception e)
