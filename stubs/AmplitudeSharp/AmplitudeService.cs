@@ -64,7 +64,7 @@ namespace AmplitudeSharp
         /// <summary>
         /// The events not sent yet, in the order they were tracked.
         /// </summary>
-        public IReadOnlyList<AmplitudeEvent> Events
+        private IReadOnlyList<AmplitudeEvent> Events
         {
             get
             {

@@ -9,7 +9,6 @@ using Library.Data.Providers.Items;
 using Library.Domain.Models;
 using Library.Infrastructure;
 using Library.Infrastructure.Extensions;
-using Library.Logic.DownloadQueue.Enums;
 using Library.Logic.ExceptionHandler;
 using Library.Logic.ExceptionHandler.Models;
 using Library.Logic.HashSumChecker;
@@ -61,21 +60,14 @@ namespace Library.Logic.DownloadQueue
         }
 
         /// <summary>
-        /// Raised when a download of the queue starts or ends.
-        /// </summary>
-        public event EventHandler<DownloadQueueState> StateChanged;
-
-        /// <summary>
         /// Completes when the item's download has ended, well or not; its state tells which.
         /// </summary>
         public async Task AddTaskAsync(ModelItem item, bool isUserRequest)
         {
             await SetStateAsync(item, ItemState.Queued).ConfigureAwait(false);
-            StateChanged?.Invoke(this, DownloadQueueState.Waiting);
 
             using (await _queueLock.LockAsync().ConfigureAwait(false))
             {
-                StateChanged?.Invoke(this, DownloadQueueState.Downloading);
                 var isCounted = false;
                 try
                 {
@@ -97,10 +89,6 @@ namespace Library.Logic.DownloadQueue
                     }
 
                     await SetStateAsync(item, item.State == ItemState.Extraction ? ItemState.ExtractionError : ItemState.DownloadingError).ConfigureAwait(false);
-                }
-                finally
-                {
-                    StateChanged?.Invoke(this, DownloadQueueState.Finished);
                 }
             }
         }

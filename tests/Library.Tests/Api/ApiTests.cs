@@ -248,6 +248,20 @@ namespace Library.Tests.Api
         }
 
         [Fact]
+        public async Task ImagesAreSavedWithTheirContentType()
+        {
+            var images = new Library.Api.Images.ImageApi(_fixture.BaseUrlProvider, new Library.Logic.Network.SimpleFileDownloader());
+            var path = Path.GetTempFileName();
+            Assert.Equal("image/png", (await images.TryDownloadImageAsync(2, path, null)).Value["Content-Type"]);
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(path).Take(4));
+            Assert.False((await images.TryDownloadImageAsync(Seed.Chair, path, ImageSize.Small, null)).IsFaulted);
+            Assert.False((await images.TryDownloadImageByIdAsync(12, path, ImageSize.Large, null)).IsFaulted);
+
+            var missing = await images.TryDownloadImageByIdAsync(999, path, ImageSize.Large, null);
+            Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)Assert.IsType<WebException>(missing.Exception).Response).StatusCode);
+        }
+
+        [Fact]
         public async Task ABadTokenRaisesUnauthorizedAndAFailedRequestThrows()
         {
             var raised = 0;
