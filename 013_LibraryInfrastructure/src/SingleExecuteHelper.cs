@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
+using Library.Infrastructure.Extensions;
 
 namespace Library.Infrastructure
 {
@@ -18,14 +19,14 @@ namespace Library.Infrastructure
             Running.GetOrAdd(key, k => new Lazy<Task<TryResult>>(() => RunAsync(k, action))).Value;
 
         /// <summary>
-        /// Starts the action and then <paramref name="after"/> with its result, unless a run of the same key is in progress.
+        /// Starts the action and then <paramref name="after"/>, if given, with its result, unless a run of the same key is in progress.
         /// </summary>
         public static void ExecuteOrSkip(string key, Func<Task<TryResult>> action, Func<TryResult, Task> after)
         {
             var run = new Lazy<Task<TryResult>>(() => RunAsync(key, action));
             if (!Running.TryAdd(key, run)) return;
 
-            _ = run.Value.ContinueWith(task => after(task.Result), TaskScheduler.Default).Unwrap();
+            run.Value.ContinueWith(task => after?.Invoke(task.Result) ?? Task.CompletedTask, TaskScheduler.Default).Unwrap().FireAndForgetSafeAsync();
         }
 
         private static async Task<TryResult> RunAsync(string key, Func<Task<TryResult>> action)

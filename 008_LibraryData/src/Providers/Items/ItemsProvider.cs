@@ -269,7 +269,7 @@ namespace Library.Data.Providers.Items
         public void StartDownloadImage(ModelItem item, ImageSize imageSize, string? token = null, Func<TryResult, Task>? actionAfterDownload = null) =>
             SingleExecuteHelper.ExecuteOrSkip($"{item.Id}.{imageSize.ToStringAsInt()}",
                 () => DownloadImageInternalAsync(item, imageSize, token),
-                actionAfterDownload ?? (_ => Task.CompletedTask));
+                actionAfterDownload);
 
         public Task<TryResult> DownloadAdditionalImageAsync(string itemId, ItemImage image, ImageSize imageSize, string? token = null) =>
             SingleExecuteHelper.ExecuteOrWaitAsync($"{itemId}.{image.Id}.{imageSize.ToStringAsInt()}",
@@ -278,7 +278,7 @@ namespace Library.Data.Providers.Items
         public void StartDownloadAdditionalImage(string itemId, ItemImage image, ImageSize imageSize, string? token = null, Func<TryResult, Task>? actionAfterDownload = null) =>
             SingleExecuteHelper.ExecuteOrSkip($"{itemId}.{image.Id}.{imageSize.ToStringAsInt()}",
                 () => DownloadAdditionalImageInternalAsync(itemId, image, imageSize, token),
-                actionAfterDownload ?? (_ => Task.CompletedTask));
+                actionAfterDownload);
 
         private Task<TryResult> DownloadImageInternalAsync(ModelItem item, ImageSize imageSize, string token)
         {
