@@ -2,6 +2,7 @@
 // with the plug-in side, and no more.
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Library._3dsMax.Logic1;
 
 namespace MaxHost
@@ -12,7 +13,15 @@ namespace MaxHost
         public static int Main(string[] args)
         {
             AssemblyResolver.ResolveFrom(args[0]);
+            return Run(args);
+        }
 
+        /// <summary>
+        /// Apart from Main, so that the assemblies it needs are loaded once they can be resolved.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int Run(string[] args)
+        {
             var cui = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MaxHost.cui");
             Console.WriteLine("Button: " + SettingsEditorService.InsertButton(cui, new[]
             {

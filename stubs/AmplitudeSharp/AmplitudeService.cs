@@ -11,12 +11,6 @@ using Newtonsoft.Json;
 
 namespace AmplitudeSharp
 {
-    public enum LogLevel
-    {
-        Warning,
-        Error
-    }
-
     public class UserProperties
     {
         public string UserId { get; set; }
@@ -53,13 +47,7 @@ namespace AmplitudeSharp
     {
         private readonly object _lock = new object();
         private readonly List<AmplitudeEvent> _events = new List<AmplitudeEvent>();
-        private readonly Action<LogLevel, string> _logger;
         private UserProperties _user;
-
-        private AmplitudeService(Action<LogLevel, string> logger)
-        {
-            _logger = logger;
-        }
 
         /// <summary>
         /// The events not sent yet, in the order they were tracked.
@@ -72,9 +60,11 @@ namespace AmplitudeSharp
             }
         }
 
-        public static AmplitudeService Initialize(string apiKey, Action<LogLevel, string> logger = null, Stream persistenceStream = null)
+        /// <param name="logger">Not used: no caller passes one.</param>
+        /// <param name="persistenceStream">Its events are read back; unreadable ones are dropped.</param>
+        public static AmplitudeService Initialize(string apiKey, object logger = null, Stream persistenceStream = null)
         {
-            var service = new AmplitudeService(logger);
+            var service = new AmplitudeService();
             if (persistenceStream == null) return service;
 
             using (var reader = new StreamReader(persistenceStream, Encoding.UTF8))
@@ -83,9 +73,8 @@ namespace AmplitudeSharp
                 {
                     service._events.AddRange(JsonConvert.DeserializeObject<List<AmplitudeEvent>>(reader.ReadToEnd()) ?? new List<AmplitudeEvent>());
                 }
-                catch (JsonException e)
+                catch (JsonException)
                 {
-                    logger?.Invoke(LogLevel.Warning, "Saved events are unreadable: " + e.Message);
                 }
             }
 
@@ -113,11 +102,7 @@ namespace AmplitudeSharp
         /// </summary>
         public void Uninitialize(Stream persistenceStream)
         {
-            if (persistenceStream == null)
-            {
-                _logger?.Invoke(LogLevel.Error, "No stream to save the events to");
-                return;
-            }
+            if (persistenceStream == null) return;
 
             using (var writer = new StreamWriter(persistenceStream, new UTF8Encoding(false)))
             {

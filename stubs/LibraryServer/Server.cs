@@ -33,6 +33,7 @@ namespace LibraryServer
         private readonly Dictionary<string, JObject> _items = new Dictionary<string, JObject>();
         private readonly Dictionary<string, byte[]> _archives = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, byte[]> _uploads = new Dictionary<string, byte[]>();
+        private readonly Dictionary<string, Reply> _images = new Dictionary<string, Reply>();
         private readonly Dictionary<string, JObject> _users = new Dictionary<string, JObject>(StringComparer.OrdinalIgnoreCase);
         private readonly Dictionary<string, string> _tokens = new Dictionary<string, string>();
         private readonly List<JObject> _collections = new List<JObject>();
@@ -218,7 +219,7 @@ namespace LibraryServer
             Route("PUT", @"api/v1/items/(?<id>[^/]+)/uploadItemData", true, UploadItemData);
             Route("PUT", @"api/v1/items/(?<id>[^/]+)/updateAdditionalImages", true, UpdateAdditionalImages);
             Route("GET", @"api/v1/items/(?<id>[^/]+)/tags", false, GetTags);
-            Route("GET", @"api/v1/items/(?<id>[^/]+)/link", false, GetLink);
+            Route("GET", @"api/v1/items/(?<id>[^/]+)/link", true, GetLink);
             Route("GET", @"api/v1/items/(?<id>[^/]+)/voting", false, r => WithItem(r, item => Ok(Voting(r.Group("id"), r.Email))));
             Route("POST", @"api/v1/items/(?<id>[^/]+)/vote", true, Vote);
             Route("GET", @"api/v1/items/(?<id>[^/]+)", false, r => WithItem(r, item => Ok(ItemView(item, r))));
@@ -226,8 +227,8 @@ namespace LibraryServer
             Route("GET", @"files/(?<id>[^/]+)\.zip", false, r => _archives.TryGetValue(r.Group("id"), out var archive) ? new Reply(archive, "application/zip") : new Reply(404));
 
             Route("GET", @"api/v1/images/categories/(?<id>\d+)", false, r => _categories.Any(c => (int)c["Id"] == r.IntGroup("id")) ? new Reply(_png, "image/png") : new Reply(404));
-            Route("GET", @"api/v1/images/items/(?<id>[^/]+)", false, r => _items.ContainsKey(r.Group("id")) ? new Reply(_png, "image/png") : new Reply(404));
-            Route("GET", @"api/v1/images/(?<id>\d+)", false, r => _items.Values.Any(i => i["Images"].Any(image => (int)image["Id"] == r.IntGroup("id"))) ? new Reply(_png, "image/png") : new Reply(404));
+            Route("GET", @"api/v1/images/items/(?<id>[^/]+)", false, r => Image(r.Group("id"), _items.TryGetValue(r.Group("id"), out var item) && (string)item["CreatedBy"] == null));
+            Route("GET", @"api/v1/images/(?<id>\d+)", false, r => Image(r.Group("id"), _items.Values.Any(i => (string)i["CreatedBy"] == null && i["Images"].Any(image => (int)image["Id"] == r.IntGroup("id")))));
 
             Route("POST", @"api/v1/complaints/(?<id>[^/]+)", false, AddComplaint);
             Route("GET", @"api/v1/complaints/(?<id>[^/]+)", false, r => Ok(_complaints.LastOrDefault(c => (string)c["ItemId"] == r.Group("id") && (string)c["UserId"] == UserId(r.Email))));
@@ -423,6 +424,7 @@ namespace LibraryServer
 
         private object GetLink(Request r) => WithItem(r, item =>
         {
+            if (Refusal(item, r.Email) is string refusal) return Error(refusal);
             var fillHash = string.Equals(r.Query["fillHash"], "True", StringComparison.OrdinalIgnoreCase);
             return Ok(new { Hash = fillHash ? Hash(item) : null, Link = $"{BaseUrl}files/{item["Id"]}.zip" });
         });
@@ -432,6 +434,20 @@ namespace LibraryServer
 
         private bool IsOwned(JObject item, string email) =>
             email != null && ((string)item["CreatedBy"] == email || _purchases.Any(p => (string)p["Email"] == email && (string)p["ItemId"] == (string)item["Id"] && (bool)p["Paid"]));
+
+        /// <summary>
+        /// Why the user may not have the item, or null: a priced item must be owned, and a professional one owned
+        /// or in a tariff with professional items that has not expired.
+        /// </summary>
+        private string Refusal(JObject item, string email)
+        {
+            if (IsOwned(item, email)) return null;
+            if ((decimal?)item["Price"] > 0) return "The item is not bought";
+            var subscription = _users[email]["Subscription"];
+            return (bool?)item["IsProfessional"] == true && !((bool)subscription["Tariff"]["IsProAvailable"] && (DateTime)subscription["ExpiresAt"] > DateTime.UtcNow)
+                ? "The tariff has no professional items"
+                : null;
+        }
 
         private JObject ItemView(JObject item, Request r)
         {
@@ -499,7 +515,7 @@ namespace LibraryServer
 
             if (item == null)
             {
-                id = Guid.NewGuid().ToString("N").Substring(0, 12);
+                id = Guid.NewGuid().ToString();
                 item = _items[id] = new JObject { ["Id"] = id, ["CreatedAt"] = DateTime.UtcNow, ["CreatedBy"] = r.Email, ["Touches"] = 0, ["Images"] = new JArray(), ["Tags"] = new JArray(), ["ColorIndexes"] = new JArray(), ["ItemMaterials"] = new JArray() };
             }
 
@@ -512,6 +528,7 @@ namespace LibraryServer
             if (fields["ItemMaterials"].Any() || fields["IsEmptyItemMaterials"].FirstOrDefault() == "True") item["ItemMaterials"] = new JArray(fields["ItemMaterials"].Select(int.Parse));
             if (fields["Tags"].Any() || fields["IsEmptyTags"].FirstOrDefault() == "True") item["Tags"] = new JArray(fields["Tags"]);
             item["Version"] = (int?)item["Version"] + 1 ?? 1;
+            foreach (var image in r.Parts.Where(p => p.Name == "imageFile" && p.FileName != null)) _images[id] = ImageReply(image);
             AddImages(item, r.Parts.Where(p => p.Name == "additionalImageFiles"), false);
             _lastUpdateAt = DateTime.UtcNow;
             return new { Status = "ok", Result = ItemView(item, r) };
@@ -535,9 +552,22 @@ namespace LibraryServer
         private void AddImages(JObject item, IEnumerable<Part> files, bool replace)
         {
             var images = replace ? new JArray() : (JArray)item["Images"];
-            foreach (var _ in files) images.Add(new JObject { ["Id"] = _nextId++, ["Sort"] = images.Count });
+            foreach (var file in files)
+            {
+                _images[_nextId.ToString(CultureInfo.InvariantCulture)] = ImageReply(file);
+                images.Add(new JObject { ["Id"] = _nextId++, ["Sort"] = images.Count });
+            }
+
             item["Images"] = images;
         }
+
+        private static Reply ImageReply(Part file) => new Reply(file.Content, MimeMapping.GetMimeMapping(file.FileName));
+
+        /// <summary>
+        /// An uploaded image by its key (an item's id for its main image), the seed's PNG for an image of the seed.
+        /// </summary>
+        private object Image(string key, bool isSeed) =>
+            _images.TryGetValue(key, out var image) ? image : isSeed ? new Reply(_png, "image/png") : new Reply(404);
 
         private object DeleteItem(Request r)
         {
@@ -550,11 +580,12 @@ namespace LibraryServer
         private object Drop(Request r)
         {
             if (!_items.TryGetValue(r.Query["id"] ?? "", out var item)) return Error("Item not found");
-            var kind = r.Group("kind");
-            var isPaid = (item["Price"].Type != JTokenType.Null && (decimal)item["Price"] > 0) || (bool)item["IsProfessional"];
-            if ((kind == "dropFree" && isPaid) || (kind == "dropPaid" && !isPaid)) return Error("Wrong kind of drop");
-
+            if (Refusal(item, r.Email) is string refusal) return Error(refusal);
             var subscription = (JObject)_users[r.Email]["Subscription"];
+            if ((int)subscription["Used"] >= ((int?)subscription["DailyDrops"] ?? (int?)subscription["TotalDrops"] ?? 0)) return Error("No drop is left");
+
+            // an owned or a free item is a free drop, a professional item of the tariff a paid one
+            if (r.Group("kind") == "dropFree" && (bool?)item["IsProfessional"] == true && !IsOwned(item, r.Email)) return Error("Wrong kind of drop");
             subscription["Used"] = (int)subscription["Used"] + 1;
             subscription["TotalUsedDrops"] = (int)subscription["TotalUsedDrops"] + 1;
             item["Touches"] = (int)item["Touches"] + 1;

@@ -2,19 +2,25 @@
 // 012_LibraryWpf calls, attaching a behavior to an element when it is added to the element's
 // behaviors and detaching it when it is removed.
 using System;
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
 using System.Windows;
+using System.Windows.Media.Animation;
 
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// Something attached to one element at a time.
+    /// Something attached to one element at a time; a freezable, so that the bindings on its properties get the
+    /// element's data context.
     /// </summary>
-    public abstract class Behavior : DependencyObject
+    public abstract class Behavior : Animatable
     {
         internal abstract void Attach(DependencyObject dependencyObject);
 
         internal abstract void Detach();
+
+        protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
     }
 
     public abstract class Behavior<T> : Behavior
@@ -47,38 +53,35 @@ namespace Microsoft.Xaml.Behaviors
     /// <summary>
     /// The behaviors of one element.
     /// </summary>
-    public sealed class BehaviorCollection : Collection<Behavior>
+    public sealed class BehaviorCollection : FreezableCollection<Behavior>
     {
         private readonly DependencyObject _owner;
+        private readonly List<Behavior> _attached = new List<Behavior>();
 
         internal BehaviorCollection(DependencyObject owner)
         {
             _owner = owner;
+            ((INotifyCollectionChanged)this).CollectionChanged += (sender, e) => Reattach();
         }
 
-        protected override void InsertItem(int index, Behavior item)
-        {
-            item.Attach(_owner);
-            base.InsertItem(index, item);
-        }
+        protected override Freezable CreateInstanceCore() => new BehaviorCollection(null);
 
-        protected override void RemoveItem(int index)
+        /// <summary>
+        /// Detaches the behaviors removed since the last change and attaches those added.
+        /// </summary>
+        private void Reattach()
         {
-            this[index].Detach();
-            base.RemoveItem(index);
-        }
+            foreach (var behavior in _attached.Except(this).ToList())
+            {
+                behavior.Detach();
+                _attached.Remove(behavior);
+            }
 
-        protected override void SetItem(int index, Behavior item)
-        {
-            this[index].Detach();
-            item.Attach(_owner);
-            base.SetItem(index, item);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (var behavior in this) behavior.Detach();
-            base.ClearItems();
+            foreach (var behavior in this.Except(_attached).ToList())
+            {
+                behavior.Attach(_owner);
+                _attached.Add(behavior);
+            }
         }
     }
 

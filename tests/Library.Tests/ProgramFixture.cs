@@ -1,11 +1,16 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Grace.DependencyInjection;
+using Library.Archives;
 using Library.Data.Database;
+using Library.Domain.DTO;
+using Library.Domain.Models;
 using Library.Logic.ApplicationInfo;
 using Library.Logic.RegistrySettingsProvider;
 using Library.Logic.UpdateProviders;
+using Library.Services.Items;
 using LibraryServer;
 using Xunit;
 
@@ -19,6 +24,12 @@ namespace Library.Tests
     /// </summary>
     public sealed class ProgramFixture : IDisposable
     {
+        static ProgramFixture()
+        {
+            // the log's folder is fixed once in a process: the run's own, not a fixture's folder
+            RuntimeHelpers.RunClassConstructor(typeof(Library.Analytics.Impl.Logger.Logger).TypeHandle);
+        }
+
         public ProgramFixture()
         {
             Folder = Path.Combine(Path.GetTempPath(), "library-tests-" + Guid.NewGuid().ToString("N"));
@@ -60,10 +71,26 @@ namespace Library.Tests
             Assert.False(result.IsFaulted, result.Exception?.ToString());
         }
 
+        /// <summary>
+        /// Uploads an item of the signed-in user into the scripts category through the program's items service: a model
+        /// archive and a main image, a PNG unless other bytes are given.
+        /// </summary>
+        public async Task<ItemDto> UploadAsync(string name, byte[] image = null)
+        {
+            var archive = (await Locate<IArchiveExtractor>().CompressAsync(null, new[] { new FileByContent { DestinationFileName = name + ".max", SourceFileContent = new byte[] { 5, 6, 7 } } })).Value;
+            var imageFile = Path.Combine(Folder, name + ".png");
+            File.WriteAllBytes(imageFile, image ?? new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+            var uploaded = await Locate<IItemsService>().UploadItemAsync(new UploaderModelItem { Name = name, CategoryId = 3, VendorId = 1, Type = ItemType.Model, Path = archive, Image = imageFile }, Settings.Token);
+            File.Delete(archive);
+            Assert.False(uploaded.IsFaulted, uploaded.Exception?.ToString());
+            return uploaded.Value;
+        }
+
         public void Dispose()
         {
             Container.Dispose();
             Server.Dispose();
+            Directory.Delete(Folder, true);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 namespace Library.Data.ImageValidator
 {
     /// <summary>
-    /// Tells an image by the signature at the start of the file: PNG, JPEG, GIF or BMP.
+    /// Tells an image by the signature at the start of the file: PNG, JPEG, GIF or BMP; any other file is a failure.
     /// </summary>
     public class ImageValidator : IImageValidator
     {
@@ -28,7 +28,9 @@ namespace Library.Data.ImageValidator
                 using (var file = File.OpenRead(filePath))
                 {
                     var read = await file.ReadAsync(head, 0, head.Length).ConfigureAwait(false);
-                    return Signatures.Any(signature => read >= signature.Length && signature.SequenceEqual(head.Take(signature.Length)));
+                    return Signatures.Any(signature => read >= signature.Length && signature.SequenceEqual(head.Take(signature.Length)))
+                        ? true
+                        : new InvalidDataException($"{filePath} is not an image").ToFailedTryResult<bool>();
                 }
             }
             catch (Exception e)

@@ -1,5 +1,4 @@
 using Library.Infrastructure;
-using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -10,12 +9,6 @@ namespace Library.Data.Providers
     /// </summary>
     public interface IBaseProvider<TValueDto>
     {
-        event EventHandler ReadyChanged;
-
-        bool IsReady { get; }
-
-        Task WaitReadyAsync();
-
         Task<TryResult> InitializeCacheAsync();
 
         Task<TryResult> UpdateCacheAsync(IEnumerable<TValueDto> values);

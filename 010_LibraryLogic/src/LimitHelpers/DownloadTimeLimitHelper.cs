@@ -52,7 +52,7 @@ namespace Library.Logic.LimitHelpers
             {
                 var now = DateTime.Now;
 
-                // Callers must get NotExpired first, because reaching the limit here throws rather
+                // Callers must get Available first, because reaching the limit here throws rather
                 // than waits.
                 if (IsLimitExpiredInternal(now))
                     throw new InvalidOperationException("DownloadTimeLimitHelper is expired");

@@ -85,7 +85,7 @@ namespace Library.Logic.News
                                        .OrderByDescending(n => n.Index)
                                        .ToArray();
 
-            var currentNews = sortedNews.FirstOrDefault(n => n.IsCritical) ?? sortedNews.First();
+            var currentNews = sortedNews.FirstOrDefault(n => n.IsCritical) ?? sortedNews.FirstOrDefault();
 
             var baseUrl = await _baseNewsUrlProvider.GetBaseUrlAsync().ConfigureAwait(false);
             return CreateNewsInfo(baseUrl, currentNews);

@@ -9,8 +9,8 @@ namespace Library.Services.Extensions
     public static class CategoryExtension
     {
         /// <summary>
-        /// Unrecognised category type text falls back to CategoryType.Item, so such categories are
-        /// treated as item categories.
+        /// Unrecognised category type text falls back to CategoryType.Common, so such categories are
+        /// treated as common categories.
         /// </summary>
         public static CategoryDto ToDto(this CategoryResponse category)
         {

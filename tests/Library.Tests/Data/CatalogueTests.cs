@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using Library.Data.Database;
 using Library.Data.Providers.Categories;
@@ -9,6 +10,7 @@ using Library.Data.Providers.Items;
 using Library.Data.Providers.UserGroups;
 using Library.Data.Providers.Vendors;
 using Library.Data.Repository.Items;
+using Library.Domain.Enums;
 using Library.Domain.Models;
 using Library.Services.Exceptions;
 using Library.Services.Items;
@@ -144,10 +146,52 @@ namespace Library.Tests.Data
 
             var items = _program.Locate<IItemsService>();
             Assert.Equal(new[] { Seed.Lamp }, (await items.SearchAsync(null, 1, "lam", null)).Value.Select(i => i.Id));
-            var link = (await items.GetItemLinkAsync(Seed.Chair)).Value;
+            var link = (await items.GetItemLinkAsync(Seed.Chair, _program.Settings.Token)).Value;
             Assert.Equal(32, link.Hash.Length);
             Assert.EndsWith("files/" + Seed.Chair + ".zip", link.Link);
-            Assert.IsType<ItemsServiceException>((await items.GetItemLinkAsync("missing")).Exception);
+            Assert.IsType<ItemsServiceException>((await items.GetItemLinkAsync("missing", _program.Settings.Token)).Exception);
+        }
+
+        [Fact]
+        public async Task AnAuthorUploadsAnItemThroughATemporaryLink()
+        {
+            var items = _program.Locate<IItemsService>();
+            var token = _program.Settings.Token;
+            var sofa = await _program.UploadAsync("Sofa");
+            Assert.Equal(sofa.Id, (await items.IsItemExistAsync("Sofa", 3, token)).Value.Id);
+
+            // the same item without a replace flag, an item without a model, and another's item, whose link is deleted
+            Assert.Equal("Item exist", (await items.UploadItemAsync(new UploaderModelItem { Name = "Sofa", CategoryId = 3 }, token)).Exception.Message);
+            Assert.Equal("Item model not exist", (await items.UploadItemAsync(new UploaderModelItem { Name = "Bench", CategoryId = 3 }, token)).Exception.Message);
+            var model = Path.Combine(_program.Folder, "model.7z");
+            File.WriteAllBytes(model, new byte[] { 1 });
+            Assert.True((await items.UploadItemAsync(new UploaderModelItem { Name = "Chair", Path = model, IsReplaceModel = true }, token, Seed.Chair)).IsFaulted);
+            Assert.Contains("DELETE api/v1/items/TempLink", _program.Server.Requests);
+        }
+
+        [Fact]
+        public async Task VotesAndTagsOfAnItem()
+        {
+            var items = _program.Locate<IItemsService>();
+            var voted = (await items.VoteAsync(Seed.Lamp, ItemVoteDirection.Dislike, _program.Settings.Token)).Value;
+            Assert.Equal((1, ItemVoteDirection.Dislike), (voted.Dislikes, voted.Direction));
+            Assert.Equal(1, (await items.GetVotingStatusAsync(Seed.Lamp)).Value.Dislikes);
+
+            var tags = (await items.GetItemTagsAsync(Seed.Chair)).Value;
+            Assert.Equal(new[] { "wood", "chair" }, tags.ItemTags.Select(t => t.Name));
+            Assert.Equal(new[] { "chair" }, tags.CategoryTags.Select(t => t.Name));
+        }
+
+        [Fact]
+        public async Task AnItemImageThatIsNoImageIsRefused()
+        {
+            var uploaded = await _program.UploadAsync("Broken", Encoding.UTF8.GetBytes("no image"));
+            await _program.SyncAsync();
+            var item = (await _program.Locate<IItemsProvider>().GetItemByIdAsync(uploaded.Id)).Value;
+
+            Assert.True((await _program.Locate<IItemsProvider>().DownloadImageAsync(item, ImageSize.Small)).IsFaulted);
+            Assert.Null(item.MainImage.SmallImage);
+            Assert.Empty(Directory.GetFiles(Path.Combine(_program.Settings.LibraryPath, "Cache", uploaded.Id, "Images")));
         }
     }
 }

@@ -26,13 +26,13 @@ namespace Library.Tests.Logic
             Assert.Equal(LimitState.LimitReached, await minute.IsLimitExpiredAsync());
             await Assert.ThrowsAsync<InvalidOperationException>(() => minute.WriteOneUseAsync());
 
-            // a stored count of an earlier run is read, then replaced
-            _program.Settings.CurrentDownloading = _program.Settings.CurrentDownloading + 1;
-            _program.Settings.CurrentDownloading = 0;
+            // the count of an earlier run, stored until tomorrow, is read
+            _program.Settings.CurrentDownloading = (3 << 9) | (DateTime.Now.Date.AddDays(1).DayOfYear - 1);
             var day = _program.Container.Locate<DownloadTotalLimitHelper>();
             Assert.Equal(LimitState.Available, await day.IsLimitExpiredAsync());
+            Assert.Equal(3, await day.GetCurrentCountAsync());
             Assert.Equal(ConfigurationTokens.DailyDownloadingLimitOnInitialSubscription, day.CountInLimit);
-            for (var use = 0; use < day.CountInLimit / 2; use++) await day.WriteOneUseAsync();
+            for (var use = 3; use < day.CountInLimit / 2; use++) await day.WriteOneUseAsync();
             Assert.Equal(LimitState.HalfLimit, await day.IsLimitExpiredAsync());
             for (var use = day.CountInLimit / 2; use < day.CountInLimit; use++) await day.WriteOneUseAsync();
             Assert.Equal(LimitState.LimitReached, await day.IsLimitExpiredAsync());

@@ -119,6 +119,14 @@ namespace Library.Tests.Logic
         }
 
         [Fact]
+        public async Task NoMaintenanceNewsIsNoNews()
+        {
+            var maintenance = await _program.Locate<INewsProvider>().GetMaintenanceNewsAsync(0);
+            Assert.False(maintenance.IsFaulted, maintenance.Exception?.ToString());
+            Assert.Null(maintenance.Value);
+        }
+
+        [Fact]
         public async Task MaxScriptIsMadeForAnItemAndCleanedUp()
         {
             var chair = await DownloadAsync(Seed.Chair);
@@ -143,21 +151,15 @@ namespace Library.Tests.Logic
             Assert.True(checker.IsSupportedVersion("2012 - 32bit"));
             Assert.False(checker.IsSupportedVersion("2016 - 32bit"));
             Assert.False(checker.IsSupportedVersion("2009 - 64bit"));
+            Assert.False(checker.IsSupportedVersion("version 2020 - 64bit"));
+            Assert.False(checker.IsSupportedVersion("2012 - 32bit and more"));
         }
 
         [Fact]
         public async Task DeletedItemLeavesServerCollectionsFilesAndCache()
         {
             var token = _program.Settings.Token;
-            var archive = (await _program.Locate<Library.Archives.IArchiveExtractor>().CompressAsync(null, new[] { new Library.Archives.FileByContent { DestinationFileName = "Own.max", SourceFileContent = new byte[] { 5, 6, 7 } } })).Value;
-            var model = File.ReadAllBytes(archive);
-            var link = (await _program.Locate<Library.Api.Items.IItemsApi>().CreateItemLinkAsync(token)).Result;
-            using (var web = new System.Net.WebClient()) web.UploadData(link, "PUT", model);
-            await _program.Locate<Library.Api.Items.IItemsApi>().UploadItemAsync(new Library.Api.Items.Requests.ItemUploadRequest
-            {
-                Name = "Own", CategoryId = 2, VendorId = 1, ItemType = 1, FileLink = link, FileHash = _program.Locate<Services.CryptHelper.ICryptHelper>().CalcHash(model)
-            }, null, token: token);
-            var own = await DownloadAsync((await _program.Locate<Library.Api.Items.IItemsApi>().IsItemExistAsync("Own", 2, token)).Result.Id);
+            var own = await DownloadAsync((await _program.UploadAsync("Own")).Id);
             var collection = (await _program.Locate<ICollectionsProvider>().AddCollectionAsync(token, "Mine")).Value;
             await _program.Locate<ICollectionsProvider>().AddCollectionItemAsync(token, collection.Id, own.Id);
 
@@ -177,8 +179,9 @@ namespace Library.Tests.Logic
 
             Assert.Equal(new[] { Seed.Lamp, Seed.Chair }, states.Select(s => s.Item.Id));
             Assert.All(states, s => Assert.Equal(ItemState.Completed, s.ItemState));
-            Assert.Equal(2, Directory.GetFiles(folder, "*.7z", SearchOption.AllDirectories).Length);
-            Assert.Equal(3, Directory.GetFiles(folder, "*.png", SearchOption.AllDirectories).Count(f => Path.GetFileName(Path.GetDirectoryName(f)) == "images"));
+            // the professional lamp's link is refused on the seed's initial tariff, so it has no files
+            Assert.Single(Directory.GetFiles(folder, "*.7z", SearchOption.AllDirectories));
+            Assert.Equal(2, Directory.GetFiles(folder, "*.png", SearchOption.AllDirectories).Count(f => Path.GetFileName(Path.GetDirectoryName(f)) == "images"));
         }
 
         [Fact]

@@ -58,9 +58,7 @@ namespace Library.Tests.Logic
             await AssertFilteredAsync(_program.Locate<IFilterByPaid>().FilterOnlyPaid, _program.Locate<IFilterByPaid>().CleanFilterOnlyPaid, Seed.Table);
             await AssertFilteredAsync(_program.Locate<IFilterByPro>().FilterOnlyPro, _program.Locate<IFilterByPro>().CleanFilterOnlyPro, Seed.Lamp);
             await AssertFilteredAsync(() => _program.Locate<IFilterByGrade>().FilterOnlyGradeEquals(4), _program.Locate<IFilterByGrade>().CleanFilterOnlyGrade, Seed.Table);
-            await AssertFilteredAsync(() => _program.Locate<IFilterByAuthor>().FilterOnlyAuthor("someone@example.com", "Someone"), _program.Locate<IFilterByAuthor>().CleanFilterOnlyAuthor);
             await AssertFilteredAsync(() => _program.Locate<IFilterByTrianglesNumber>().FilterOnlyTrianglesNumberRange(1000, 2000), _program.Locate<IFilterByTrianglesNumber>().CleanFilterOnlyTrianglesNumberRange, Seed.Chair);
-            await AssertFilteredAsync(_program.Locate<IFilterByPurchased>().FilterOnlyPurchased, _program.Locate<IFilterByPurchased>().CleanFilterOnlyPurchased);
 
             var vendors = _program.Locate<IVendorFilter>();
             await vendors.RefreshVendorMarksAsync();
@@ -81,6 +79,13 @@ namespace Library.Tests.Logic
             modes.SetApplicationMode(ApplicationModeType.Mode2D);
             Assert.Empty(await FurnitureAsync());
             modes.SetApplicationMode(ApplicationModeType.Mode3D);
+
+            // of the scripts, the author's own upload only
+            var own = await _program.UploadAsync("Own");
+            await _program.SyncAsync();
+            _program.Locate<IFilterByAuthor>().FilterOnlyAuthor(ServerFixture.Email, "User");
+            Assert.Equal(new[] { own.Id }, (await _program.Locate<IItemsSelector>().GetItemsByCategoryAsync(3, true)).Value.Select(item => item.Id));
+            _program.Locate<IFilterByAuthor>().CleanFilterOnlyAuthor();
         }
 
         [Fact]
@@ -99,6 +104,9 @@ namespace Library.Tests.Logic
             await subscriptions.UpdateSubscriptionAsync();
             await subscriptions.UpdatePurchasesAsync();
             Assert.Equal(new[] { Seed.Table }, (await subscriptions.GetActivePurchasesAsync()).Value.Select(p => p.ItemId));
+            _program.Locate<IFilterByPurchased>().FilterOnlyPurchased();
+            Assert.Equal(new[] { Seed.Table }, await FurnitureAsync());
+            _program.Locate<IFilterByPurchased>().CleanFilterOnlyPurchased();
 
             var table = (await _program.Locate<IItemsProvider>().GetItemByIdAsync(Seed.Table)).Value;
             var basket = _program.Locate<IBasketService>();

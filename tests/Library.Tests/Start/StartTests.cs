@@ -13,6 +13,8 @@ using Library.Data.Repository.Items;
 using Library.Domain.Entities;
 using Library.Domain.Models;
 using Library.Logic.DownloadQueue;
+using Library.Logic.LimitHelpers;
+using Library.Logic.Subscriptions;
 using Library.OS.Registry;
 using Xunit;
 
@@ -70,6 +72,34 @@ namespace Library.Tests.Start
                 Assert.Equal(Item.DownloadingStates.GettingDownloadingLinkError, (await StoredAsync(id)).State);
                 Assert.Empty(Directory.GetFiles(Path.Combine(_program.Settings.LibraryPath, "Cache", id)));
             }
+        }
+
+        [Fact]
+        public async Task APaidItemIsRefusedUntilItIsBought()
+        {
+            await _program.SyncAsync();
+            var items = _program.Locate<IItemsProvider>();
+            var queue = _program.Locate<IDownloadTaskQueue>();
+            var limits = new ILimitHelper[] { _program.Locate<IDownloadTimeLimitHelper>(), _program.Locate<IDownloadTotalLimitHelper>() };
+            async Task<int[]> CountsAsync()
+            {
+                foreach (var limit in limits) await limit.IsLimitExpiredAsync();
+                return await Task.WhenAll(limits.Select(limit => limit.GetCurrentCountAsync()));
+            }
+
+            var counts = await CountsAsync();
+
+            var table = (await items.GetItemByIdAsync(Seed.Table)).Value;
+            await queue.AddTaskAsync(table, true);
+            Assert.Equal(ItemState.DownloadingError, table.State);
+            Assert.Equal(counts, await CountsAsync());
+
+            await _program.Locate<ISubscriptionProvider>().PurchaseAsync(new[] { Seed.Table });
+            _program.Server.MarkPaid(ServerFixture.Email);
+            await _program.SyncAsync();
+            table = (await items.GetItemByIdAsync(Seed.Table)).Value;
+            await queue.AddTaskAsync(table, true);
+            Assert.Equal(ItemState.Cached, table.State);
         }
 
         [Fact]
