@@ -159,6 +159,9 @@ namespace Library.Tests.Data
             var token = _program.Settings.Token;
             var sofa = await _program.UploadAsync("Sofa");
             Assert.Equal(sofa.Id, (await items.IsItemExistAsync("Sofa", 3, token)).Value.Id);
+            var image = Path.Combine(_program.Folder, "Sofa.png");
+            var replaced = await items.UploadItemAsync(new UploaderModelItem { Name = "Sofa", CategoryId = 3, IsReplaceAdditionalImages = true, AdditionalImages = new[] { image, image } }, token);
+            Assert.Equal((sofa.Id, 2), (replaced.Value.Id, replaced.Value.AdditionalImages.Length));
 
             // the same item without a replace flag, an item without a model, and another's item, whose link is deleted
             Assert.Equal("Item exist", (await items.UploadItemAsync(new UploaderModelItem { Name = "Sofa", CategoryId = 3 }, token)).Exception.Message);

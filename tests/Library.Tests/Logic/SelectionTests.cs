@@ -73,6 +73,9 @@ namespace Library.Tests.Logic
             var query = _program.Locate<IFilterByItemsQuery>();
             await query.FilterItemsByQueryAsync("lamp", null, null, _program.Settings.Token);
             Assert.Equal(new[] { Seed.Lamp }, (await query.GetFilteredItemsAsync()).Select(item => item.Id));
+            var categories = _program.Locate<IFilterByCategoriesQuery>();
+            await categories.FilterCategoriesByQueryAsync("chai", 0, _program.Settings.Token);
+            Assert.Equal(new[] { 2 }, (await categories.GetFilteredCategoriesAsync()).Select(category => category.Id));
 
             modes.SetApplicationMode(ApplicationModeType.MyItems);
             Assert.Empty(await FurnitureAsync());
