@@ -1,7 +1,7 @@
 // Stand-in for the product's web API server, which can't be had here: serves every route that
 // 006_LibraryApi calls on HttpListener, from seed.json and in-memory state. Sign-in and billing are
 // plain stand-ins: tokens are random strings, and a purchase or subscription stays unpaid unless a
-// test calls MarkPaid.
+// test calls MarkPaid; an item's link and drop go only to a user who may have the item.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -584,7 +584,7 @@ namespace LibraryServer
             var subscription = (JObject)_users[r.Email]["Subscription"];
             if ((int)subscription["Used"] >= ((int?)subscription["DailyDrops"] ?? (int?)subscription["TotalDrops"] ?? 0)) return Error("No drop is left");
 
-            // an owned or a free item is a free drop, a professional item of the tariff a paid one
+            // a professional item that only the tariff gives is a paid drop, not a free one
             if (r.Group("kind") == "dropFree" && (bool?)item["IsProfessional"] == true && !IsOwned(item, r.Email)) return Error("Wrong kind of drop");
             subscription["Used"] = (int)subscription["Used"] + 1;
             subscription["TotalUsedDrops"] = (int)subscription["TotalUsedDrops"] + 1;
