@@ -52,8 +52,8 @@ namespace Library._3dsMax.Logic1
             if (IsItemNotLoaded(firstItem.Single()))
                 return DownloadItemResult.BeginDownloadingError;
 
-            // Later items are not checked for NotLoaded; those still NotLoaded are dropped by
-            // WaitAllDownloadingAsync on its first poll.
+            // Later items are not checked for NotLoaded here; those still NotLoaded come back from
+            // WaitAllDownloadingAsync on its first poll and count as failed.
             StartDownloading(items.Skip(1));
             var nextItems = await WaitForBeginDownloadingAsync(items.Skip(1).ToArray())
                 .ConfigureAwait(false);
@@ -64,15 +64,15 @@ namespace Library._3dsMax.Logic1
             if (items.All(IsItemSuccessDownloaded))
                 return DownloadItemResult.Success;
 
-            // Failed items get exactly one more try; items dropped for timing out or staying
-            // NotLoaded are not retried.
+            // Failed items get exactly one more try; items timed out or staying NotLoaded are not
+            // retried.
             var itemsFailDownloaded = items.Where(IsItemFailDownloaded).ToArray();
 
             StartDownloading(itemsFailDownloaded);
-            items = await WaitAllDownloadingAsync(itemsFailDownloaded).ConfigureAwait(false);
+            items = items.Where(item => IsItemFailDownloaded(item) == false)
+                .Concat(await WaitAllDownloadingAsync(itemsFailDownloaded).ConfigureAwait(false)).ToArray();
 
-            // After the retry, only retried items are checked, so earlier successes no longer
-            // count and cannot mask a failure.
+            // After the retry, the retried items are checked as they are now, beside the rest.
             return items.All(IsItemSuccessDownloaded) ? DownloadItemResult.Success : DownloadItemResult.AnyFail;
         }
 
@@ -124,8 +124,8 @@ namespace Library._3dsMax.Logic1
         }
 
         /// <summary>
-        /// Returns only items that reached a final state; items still downloading after about 1200
-        /// seconds, or in any state not checked here, are silently dropped.
+        /// Returns the items that reached a final state or stay NotLoaded, and those still
+        /// downloading after about 1200 seconds as they are then.
         /// </summary>
         private async Task<Item[]> WaitAllDownloadingAsync(Item[] items)
         {
@@ -137,11 +137,11 @@ namespace Library._3dsMax.Logic1
                 await Task.Delay(TimeSpan.FromSeconds(1)).ConfigureAwait(false);
                 items = await GetItemsAsync(items.Select(item => item.Id).ToArray()).ConfigureAwait(false);
 
-                itemsDownloaded.AddRange(items.Where(IsItemDownloaded));
+                itemsDownloaded.AddRange(items.Where(item => IsItemDownloaded(item) || IsItemNotLoaded(item)));
                 items = items.Where(IsItemDownloading).ToArray();
             }
 
-            return itemsDownloaded.ToArray();
+            return itemsDownloaded.Concat(items).ToArray();
         }
 
         private static bool IsItemNotLoaded(Item item) =>

@@ -39,8 +39,8 @@ namespace Library.Archives
         #region Public Methods and Operators
 
         /// <summary>
-        /// The token only keeps the job from starting; once it runs, it finishes and completes the
-        /// task with success or failure.
+        /// The token only keeps the job from starting, and then the task is cancelled; once it runs,
+        /// it finishes and completes the task with success or failure.
         /// </summary>
         public Task<TryResult<string>> CompressAsync(IEnumerable<FileByPath> filesByPath, IEnumerable<FileByContent> filesByContent, CancellationToken cancellationToken = default(CancellationToken))
         {
@@ -48,7 +48,8 @@ namespace Library.Archives
 
             // Failures are reported through the completion source rather than the task from
             // Task.Run, so the caller never sees an exception thrown.
-            Task.Run(() => CompressArchive(filesByPath, filesByContent, tcs), cancellationToken);
+            Task.Run(() => CompressArchive(filesByPath, filesByContent, tcs), cancellationToken)
+                .ContinueWith(task => tcs.TrySetCanceled(), TaskContinuationOptions.OnlyOnCanceled);
 
             return tcs.Task;
         }
@@ -57,7 +58,8 @@ namespace Library.Archives
         {
             TaskCompletionSource<TryResult<bool>> tcs = new TaskCompletionSource<TryResult<bool>>();
 
-            Task.Run(() => ExtractArchive(archivePath, destinationDirectory, progress, tcs), cancellationToken);
+            Task.Run(() => ExtractArchive(archivePath, destinationDirectory, progress, tcs), cancellationToken)
+                .ContinueWith(task => tcs.TrySetCanceled(), TaskContinuationOptions.OnlyOnCanceled);
 
             return tcs.Task;
         }
@@ -66,7 +68,8 @@ namespace Library.Archives
         {
             TaskCompletionSource<TryResult<string[]>> tcs = new TaskCompletionSource<TryResult<string[]>>();
 
-            Task.Run(() => GetFileNames(archivePath, tcs), cancellationToken).FireAndForgetSafeAsync();
+            Task.Run(() => GetFileNames(archivePath, tcs), cancellationToken)
+                .ContinueWith(task => tcs.TrySetCanceled(), TaskContinuationOptions.OnlyOnCanceled).FireAndForgetSafeAsync();
 
             return tcs.Task;
         }
@@ -75,7 +78,8 @@ namespace Library.Archives
         {
             TaskCompletionSource<TryResult<byte[]>> tcs = new TaskCompletionSource<TryResult<byte[]>>();
 
-            Task.Run(() => GetContentAsync(archivePath, archiveFileName, tcs, b => b), cancellationToken).FireAndForgetSafeAsync();
+            Task.Run(() => GetContentAsync(archivePath, archiveFileName, tcs, b => b), cancellationToken)
+                .ContinueWith(task => tcs.TrySetCanceled(), TaskContinuationOptions.OnlyOnCanceled).FireAndForgetSafeAsync();
 
             return tcs.Task;
         }
@@ -84,7 +88,8 @@ namespace Library.Archives
         {
             TaskCompletionSource<TryResult<string>> tcs = new TaskCompletionSource<TryResult<string>>();
 
-            Task.Run(() => GetContentAsync(archivePath, archiveFileName, tcs, b => (encoding ?? Encoding.UTF8).GetString(b)), cancellationToken).FireAndForgetSafeAsync();
+            Task.Run(() => GetContentAsync(archivePath, archiveFileName, tcs, b => (encoding ?? Encoding.UTF8).GetString(b)), cancellationToken)
+                .ContinueWith(task => tcs.TrySetCanceled(), TaskContinuationOptions.OnlyOnCanceled).FireAndForgetSafeAsync();
 
             return tcs.Task;
         }
@@ -99,28 +104,27 @@ namespace Library.Archives
         /// </summary>
         private static void CompressArchive(IEnumerable<FileByPath> filesByPath, IEnumerable<FileByContent> filesByContent, TaskCompletionSource<TryResult<string>> taskCompletionSource)
         {
+            // Create the temporary archive path.
+            var tempPath = Path.Combine(Path.GetTempPath(), $"temp-model-{Guid.NewGuid()}.7z");
+            // Create the data.
+            var streamDictionary = new Dictionary<string, Stream>();
+
             try
             {
-                // Create the temporary archive path.
-                var tempPath = Path.Combine(Path.GetTempPath(), $"temp-model-{Guid.NewGuid()}.7z");
-
                 // Create the compressor.
                 var sevenZipCompressor = new SevenZipCompressor
                                          {
-                                             ArchiveFormat = OutArchiveFormat.Zip,
+                                             ArchiveFormat = OutArchiveFormat.SevenZip,
                                              CompressionMethod = CompressionMethod.Lzma2,
                                              CompressionLevel = CompressionLevel.Ultra,
                                              CompressionMode = CompressionMode.Create,
                                          };
 
-                // Create the data.
-                var streamDictionary = new Dictionary<string, Stream>();
-
                 // Add the files by path.
                 if (filesByPath != null)
                 {
-                    // A duplicate destination name makes Add throw, and streams opened before that
-                    // point are not disposed on this path.
+                    // A duplicate destination name makes Add throw; streams opened before that
+                    // point are disposed on that path too.
                     filesByPath.ForEach(file => streamDictionary.Add(file.DestinationFileName, File.OpenRead(file.SourceFilePath)));
                 }
 
@@ -146,7 +150,10 @@ namespace Library.Archives
             catch (Exception exception)
             {
                 // Any failure, including a missing source file or a duplicate name, becomes a
-                // failed result, never an exception.
+                // failed result, never an exception; the opened streams are disposed and the
+                // partial archive is removed.
+                streamDictionary.Values.ForEach(stream => stream.Dispose());
+                tempPath.RemoveFileSafe();
                 taskCompletionSource.SetResult(exception.ToFailedTryResult());
             }
         }

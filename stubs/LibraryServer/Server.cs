@@ -646,18 +646,18 @@ namespace LibraryServer
         }
 
         /// <summary>
-        /// The collection of the id that the user sees, or owns when <paramref name="own"/>; a 409 when there is none.
+        /// The collection of the id that the user sees, or owns when <paramref name="own"/>; a 404 when there is none.
         /// </summary>
         private object WithCollection(Request r, bool own, Func<JObject, object> handle)
         {
             var collection = (own ? _collections.Where(c => (string)c["Owner"] == r.Email) : VisibleCollections(r.Email)).FirstOrDefault(c => (int)c["Id"] == r.IntGroup("id"));
-            return collection == null ? new Reply(409, Error("Collection not found")) : handle(collection);
+            return collection == null ? new Reply(404, Error("Collection not found")) : handle(collection);
         }
 
         private object AddAccess(Request r)
         {
             var collection = _collections.FirstOrDefault(c => (int)c["Id"] == r.IntGroup("id") && (bool)c["CanBeShared"]);
-            if (collection == null) return new Reply(409, Error("Collection not found"));
+            if (collection == null) return new Reply(404, Error("Collection not found"));
             if ((string)collection["Owner"] != r.Email && collection["Readers"].All(reader => (string)reader != r.Email)) ((JArray)collection["Readers"]).Add(r.Email);
             return Ok(CollectionView(collection));
         }
@@ -665,7 +665,7 @@ namespace LibraryServer
         private object DeleteAccess(Request r)
         {
             var collection = _collections.FirstOrDefault(c => (int)c["Id"] == r.IntGroup("id") && c["Readers"].Any(reader => (string)reader == r.Email));
-            if (collection == null) return new Reply(409, Error("Collection not found"));
+            if (collection == null) return new Reply(404, Error("Collection not found"));
             ((JArray)collection["Readers"]).Where(reader => (string)reader == r.Email).ToList().ForEach(reader => reader.Remove());
             return Ok();
         }

@@ -227,9 +227,6 @@ namespace Library.Analytics.Impl.Amplitude
                 if (IsNotIdentified())
                 {
                     await IdentifyUserAsync().ConfigureAwait(false);
-                    // Returns right after the first identification without setting Language, so
-                    // the device language is set only on a later call.
-                    return;
                 }
 
                 _device.Language = _languageProvider.GetLanguage();
@@ -253,7 +250,7 @@ namespace Library.Analytics.Impl.Amplitude
 
         private bool IsNotIdentified()
         {
-            return _user == null || _device == null;
+            return !_isIdentified || _user == null || _device == null;
         }
 
         /// <summary>

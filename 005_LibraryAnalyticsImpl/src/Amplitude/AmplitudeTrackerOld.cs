@@ -197,8 +197,7 @@ namespace Library.Analytics.Impl.Amplitude
         }
 
         /// <summary>
-        /// On the first call only identification runs, so the language is not set until a later
-        /// call.
+        /// On the first call identification runs first, then the language is set.
         /// </summary>
         public async Task UpdateLanguageAsync()
         {
@@ -207,7 +206,6 @@ namespace Library.Analytics.Impl.Amplitude
                 if (IsNotIdentified())
                 {
                     await IdentifyUserAsync().ConfigureAwait(false);
-                    return;
                 }
 
                 _device.Language = _languageProvider.GetLanguage();

@@ -24,9 +24,9 @@ namespace Library.Api.Ping
         public async Task<TryResult<string>> PingAsync(string address, TimeSpan timeout, int maxAttempts, CancellationToken cancellationToken = default)
         {
             var attempts = 0;
-            // One client serves every attempt, so the timeout applies per attempt: 3 attempts at 5
-            // seconds can take about 15 seconds in all.
-            var client = new RestClient(address, configureRestClient: options => options.MaxTimeout = (int)timeout.TotalMilliseconds);
+            // One client serves every attempt and is disposed at the end. The timeout applies per
+            // attempt: 3 attempts at 5 seconds can take about 15 seconds in all.
+            using var client = new RestClient(address, configureRestClient: options => options.MaxTimeout = (int)timeout.TotalMilliseconds);
 
             while (++attempts <= maxAttempts)
             {

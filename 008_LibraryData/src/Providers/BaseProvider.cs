@@ -52,6 +52,9 @@ namespace Library.Data.Providers
         {
             using (await _updateAsyncLock.LockAsync())
             {
+                // A pending delayed ready signal of an earlier update must not release readers
+                // during the load.
+                _valuesReadySetTokenSource?.Cancel();
                 SetValuesReady(false);
                 try
                 {

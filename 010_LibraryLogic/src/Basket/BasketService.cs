@@ -47,7 +47,16 @@ namespace Library.Logic.Basket
 
         private void OnSubscriptionChanged(object? sender, EventArgs e)
         {
-            CalculateTotalPriceAsync().FireAndForgetSafeAsync();
+            // The total is summed under the items lock, as on every other change.
+            async Task CalculateTotalPriceLockedAsync()
+            {
+                using (await _itemsAsyncLock.LockAsync().ConfigureAwait(false))
+                {
+                    await CalculateTotalPriceAsync().ConfigureAwait(false);
+                }
+            }
+
+            CalculateTotalPriceLockedAsync().FireAndForgetSafeAsync();
         }
 
         public Task<decimal> GetTotalPriceAsync()

@@ -188,7 +188,7 @@ namespace Library.Logic.ItemsSelector
                 IReadOnlyCollection<VendorItem> selectedVendors = await _vendorFilter.GetSelectedVendorsAsync().ConfigureAwait(false);
                 var selectedVendorsIds = selectedVendors.Select(vendor => vendor.Id).ToHashSet();
 
-                items = items.Where(item => selectedVendorsIds.Contains(item.Vendor.Id));
+                items = items.Where(item => item.Vendor != null && selectedVendorsIds.Contains(item.Vendor.Id));
             }
 
             if (await _materialFilter.IsFilterAppliedAsync().ConfigureAwait(false))

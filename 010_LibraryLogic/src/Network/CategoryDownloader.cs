@@ -146,15 +146,15 @@ namespace Library.Logic.Network
 
         /// <summary>
         /// Returns the item folder on success, or the archive path when existing files are kept.
-        /// Faults in folder lookup, link lookup or archive download return an empty string. Image
-        /// faults remove the files already written and rethrow.
+        /// Faults in folder lookup, link lookup, archive or image download remove the files already
+        /// written and are thrown, so the caller records the item as failed.
         /// </summary>
         private async Task<string> DownloadItemAsync(string rootPath, CategoryItem categoryItem, ItemDto item, bool overwrite, bool splitByVendors, string token, CancellationToken cancellationToken)
         {
             var itemFolder = await GetItemFolderAsync(rootPath, categoryItem, item, splitByVendors).ConfigureAwait(false);
             if (itemFolder.IsNullOrEmpty())
             {
-                return string.Empty;
+                throw new InvalidOperationException($"No vendor folder for item '{item.Name}'");
             }
 
             // This check must run before any path is built from item.Name, so a name containing
@@ -166,7 +166,8 @@ namespace Library.Logic.Network
             var imagePathWithoutExtension = EnsureInsideFolder(itemFolder, Path.Combine(itemFolder, item.Name));
             var additionalImagePath = Path.Combine(itemFolder, "images");
 
-            if (!overwrite && File.Exists(archivePath) && File.Exists(imagePathWithoutExtension))
+            // The main image is saved with the extension of its Content-Type.
+            if (!overwrite && File.Exists(archivePath) && Directory.GetFiles(itemFolder, item.Name + ".*").Any(path => path != archivePath))
             {
                 return archivePath;
             }
@@ -178,14 +179,14 @@ namespace Library.Logic.Network
             var itemLinkResult = await _itemsService.GetItemLinkAsync(item.Id, token, cancellationToken).ConfigureAwait(false);
             if (itemLinkResult.IsFaulted)
             {
-                return string.Empty;
+                throw itemLinkResult.Exception;
             }
 
             var downloadItemResult = await _itemDownloaderApi.TryDownloadItemAsync(itemLinkResult.Value.Link, archivePath, null, cancellationToken).ConfigureAwait(false);
             if (downloadItemResult.IsFaulted)
             {
                 archivePath.RemoveFileSafe();
-                return string.Empty;
+                throw downloadItemResult.Exception;
             }
 
             var imageDownloadResult = await DownloadImageAsync(item.Id, imagePathWithoutExtension, ImageSize.Large, token, cancellationToken).ConfigureAwait(false);
@@ -222,7 +223,7 @@ namespace Library.Logic.Network
         /// <summary>
         /// Returns the root, then the category name, optionally the vendor name, then the item
         /// name. When vendors cannot be loaded or the item's vendor is unknown, the result is an
-        /// empty string, and the caller skips the item.
+        /// empty string, and the item fails.
         /// </summary>
         private async Task<string> GetItemFolderAsync(string rootPath, CategoryItem categoryItem, ItemDto item, bool splitByVendors)
         {

@@ -11,7 +11,7 @@ namespace Library.Logic.Network
 {
     /// <summary>
     /// Downloads to a file with resume and returns a TryResult instead of throwing. The streams are
-    /// fields so the finally block can close them.
+    /// declared before the try so the finally block can close them; each call has its own.
     /// </summary>
     public class FileDownloader : IFileDownloader
     {
@@ -20,15 +20,14 @@ namespace Library.Logic.Network
         /// </summary>
         private static readonly int BufferSize = 1024 * 1000; //1 MB
 
-        private FileStream _saveFileStream;
-        private Stream _responseStream;
-
         public async Task<TryResult> TryDownloadFileAsync(string address, string fileName, bool replaceFile = true, 
             IProgress<int> progress = null, CancellationToken cancellationToken = default(CancellationToken))
         {
             var retResult = TryResult.Success;
             long downloadedSize = 0;
             long fileSize = 0;
+            FileStream saveFileStream = null;
+            Stream responseStream = null;
 
             // Cancellation also returns Success, so callers must check their token to tell a
             // cancelled download from a finished one.
@@ -41,7 +40,7 @@ namespace Library.Logic.Network
                         if (replaceFile)
                         {
                             File.Delete(fileName);
-                            _saveFileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+                            saveFileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                         }
                         else
                         {
@@ -49,12 +48,12 @@ namespace Library.Logic.Network
                             // and new bytes are appended.
                             var fileInfo = new FileInfo(fileName);
                             downloadedSize = fileInfo.Length;
-                            _saveFileStream = new FileStream(fileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+                            saveFileStream = new FileStream(fileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
                         }
                     }
                     else
                     {
-                        _saveFileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+                        saveFileStream = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                     }
 
                     try
@@ -63,7 +62,9 @@ namespace Library.Logic.Network
                         // body is requested.
                         fileSize = await GetFileSizeAsync(address).ConfigureAwait(false);
 
-                        if (downloadedSize >= fileSize) // если уже скачали, то сразу выходим
+                        // A missing Content-Length (-1) gives no size to compare, so the body is
+                        // requested.
+                        if (fileSize >= 0 && downloadedSize >= fileSize) // если уже скачали, то сразу выходим
                             return TryResult.Success;
                     }
                     catch (WebException ex)
@@ -81,16 +82,16 @@ namespace Library.Logic.Network
 
                     var response = ((HttpWebResponse) await responseTask);
 
-                    _responseStream = response.GetResponseStream();
+                    responseStream = response.GetResponseStream();
 
                     var numberOfBytesToRead = response.ContentLength;
 
                     var buffer = new byte[BufferSize];
                     int readSize;
 
-                    while ((readSize = await _responseStream.ReadAsync(buffer, 0, buffer.Length, cancellationToken).ConfigureAwait(false)) > 0)
+                    while ((readSize = await responseStream.ReadAsync(buffer, 0, buffer.Length, cancellationToken).ConfigureAwait(false)) > 0)
                     {
-                        await _saveFileStream.WriteAsync(buffer, 0, readSize, cancellationToken).ConfigureAwait(false);
+                        await saveFileStream.WriteAsync(buffer, 0, readSize, cancellationToken).ConfigureAwait(false);
                         downloadedSize += readSize;
 
                         // downloadedSize includes bytes already on disk, so the percent covers the
@@ -117,10 +118,10 @@ namespace Library.Logic.Network
             finally
             {
                 // Flushes buffered bytes before closing so a later resume reads the full length.
-                if (_saveFileStream != null)
-                    await _saveFileStream.FlushAsync().ConfigureAwait(false);
-                _saveFileStream?.Close();
-                _responseStream?.Close();
+                if (saveFileStream != null)
+                    await saveFileStream.FlushAsync().ConfigureAwait(false);
+                saveFileStream?.Close();
+                responseStream?.Close();
             }
 
             return retResult;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
@@ -31,6 +32,10 @@ namespace Library.Logic.Network
 
             try
             {
+                // A file that is kept is not downloaded again.
+                if (!replaceFile && File.Exists(fileName))
+                    throw new IOException($"The file '{fileName}' exists");
+
                 webClient.DownloadProgressChanged += ReportProgress;
 
                 if (headers != null)

@@ -73,7 +73,7 @@ namespace Library.Logic.RegistrySettingsProvider
                     {
                         // With valueOnMissing, the registry receives that value while the cached
                         // Value stays DefaultValue, so the two can differ.
-                        registryProvider.TrySetValue(RegistryTokens.RegistrySettingsKey, RegistryKey, (isWrittenValueDifferent ? valueOnMissing : Value).ToString(), RegistryValueKind.String);
+                        registryProvider.TrySetValue(RegistryTokens.RegistrySettingsKey, RegistryKey, (isWrittenValueDifferent ? valueOnMissing : Value)?.ToString() ?? string.Empty, RegistryValueKind.String);
                     }
                 }
 
@@ -97,9 +97,9 @@ namespace Library.Logic.RegistrySettingsProvider
         {
             lock (_lockObject)
             {
-                // An equal value skips both the write and the removal. When the current Value is
-                // null, the call always goes ahead.
-                if (Value?.Equals(value) == true)
+                // A value equal to the one read or set before skips both the write and the
+                // removal. Before any read, or when the current Value is null, the call goes ahead.
+                if (IsInitialized && Value?.Equals(value) == true)
                 {
                     return;
                 }

@@ -36,15 +36,15 @@ namespace Library.Logic.ScriptGenerators
         }
 
 
-        public Task<TryResult<string>> GenerateAsync(ModelItem item, ItemUseType itemUseType)
+        public async Task<TryResult<string>> GenerateAsync(ModelItem item, ItemUseType itemUseType)
         {
             try
             {
-                return GenerateInternalAsync(item, itemUseType);
+                return await GenerateInternalAsync(item, itemUseType).ConfigureAwait(false);
             }
             catch (Exception e)
             {
-                return Task.FromResult(new ScriptGeneratorException("Unhandled exception", e).ToFailedTryResult<string>());
+                return new ScriptGeneratorException("Unhandled exception", e).ToFailedTryResult<string>();
             }
         }
 

@@ -52,6 +52,7 @@ namespace Library.Logic.UpdateProviders
         /// </summary>
         private readonly AsyncLock _loadingLock = new AsyncLock();
         private readonly AsyncManualResetEvent _loading = new AsyncManualResetEvent();
+        private readonly object _stepLock = new object();
         private CancellationTokenSource _loadingSetTokenSource = default!;
 
         /// <summary>
@@ -327,8 +328,8 @@ namespace Library.Logic.UpdateProviders
                 {
                     SetLoading(true);
 
-                    // Two steps, one for each increment in UpdateAsync.
-                    SetMaxStep(2);
+                    // The two increments of UpdateAsync.
+                    SetMaxStep(2 * IncrementStepOnUpdate);
 
                     var getCollectionsResult = await _collectionsService.GetCollectionsAsync(token, cancellationToken).ConfigureAwait(false);
                     if (getCollectionsResult.IsFaulted) return getCollectionsResult.ChangePayload();
@@ -392,7 +393,12 @@ namespace Library.Logic.UpdateProviders
 
         private void IncrementStep(int value)
         {
-            LoadingStep += value;
+            // Parts and updates run in parallel, so the increments are serialized.
+            lock (_stepLock)
+            {
+                LoadingStep += value;
+            }
+
             IsLoadingStepChanged?.Invoke(this, new IsLoadingStepEventArgs(LoadingStep, LoadingMaxStep));
         }
 

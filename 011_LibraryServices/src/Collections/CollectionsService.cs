@@ -452,13 +452,13 @@ public class CollectionsService: ICollectionsService
     /// </summary>
     private static TryResult ConvertExceptionToFailedTryResult(Exception exception)
     {
-        // Only a SendRequestException whose StatusCode is Conflict takes this branch. Every other
-        // exception type or status code falls through to the general message below.
-        if(exception is SendRequestException {StatusCode: HttpStatusCode.Conflict})
+        // Only a SendRequestException whose StatusCode is NotFound takes this branch. Every other
+        // exception type or status code falls through to the general failure below.
+        if(exception is SendRequestException {StatusCode: HttpStatusCode.NotFound})
         {
             return new CollectionsServiceNotFoundException("Collection not found", exception).ToFailedTryResult();
         }
 
-        return new CollectionsServiceNotFoundException("Can't retrieve collections from server", exception).ToFailedTryResult();
+        return new CollectionsServiceException("Can't retrieve collections from server", exception).ToFailedTryResult();
     }
 }

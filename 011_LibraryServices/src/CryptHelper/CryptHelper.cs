@@ -19,14 +19,14 @@ namespace Library.Services.CryptHelper
         }
         
         /// <summary>
-        /// Encodes the input as ASCII before hashing, so non-ASCII characters become '?' and
-        /// different strings can give the same hash.
+        /// Encodes the input as UTF-8 before hashing, so ASCII input hashes as it always did and
+        /// other characters keep their own bytes.
         /// </summary>
         public byte[] HashString(string input)
         {
             using (MD5 md5 = System.Security.Cryptography.MD5.Create())
             {
-                byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(input);
+                byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
                 return md5.ComputeHash(inputBytes);
             }
         }

@@ -346,6 +346,13 @@ namespace Library.Services.Items
                     {
                         return (TryResult<ItemDto>)new Exception("Item model not exist").ToFailedTryResult();
                     }
+
+                    // Only a new item requires a main image; it is checked before the upload link
+                    // is created. For an existing item the current image is kept when none is given.
+                    if (existedItemId is null && item.Image.IsNullOrEmpty())
+                    {
+                        return (TryResult<ItemDto>)new Exception("Item main image is missing").ToFailedTryResult();
+                    }
                     
                     var linkResponse = await _itemsApi.CreateItemLinkAsync(token, cancellationToken).ConfigureAwait(false);
 
@@ -372,9 +379,9 @@ namespace Library.Services.Items
 
                     if (uploadResult.IsFaulted)
                     {
-                        // A non-OK status from the link upload returns a failure without entering
-                        // the catch blocks, so the created link is not deleted on this path.
-                        return (TryResult<ItemDto>)uploadResult.ChangePayload();
+                        // A non-OK status from the link upload is thrown, so the catch below
+                        // deletes the created link.
+                        throw uploadResult.Exception;
                     }
                 }
 
@@ -383,13 +390,6 @@ namespace Library.Services.Items
                     IsItemUpload = true
                 });
 
-                // Only a new item requires a main image. For an existing item the current image is
-                // kept when none is given.
-                if (existedItemId is null && item.Image.IsNullOrEmpty())
-                {
-                    return (TryResult<ItemDto>)new Exception("Item main image is missing").ToFailedTryResult();
-                }
-                
                 // A null main image is passed on when no image path is given, so the existing
                 // image is left as it is.
                 var mainImage = item.Image.IsSignificant() ? new FileInfo(item.Image) : null;

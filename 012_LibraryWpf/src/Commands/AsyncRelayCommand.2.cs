@@ -40,15 +40,15 @@ public class AsyncRelayCommand<T> : ICommand
 
     public bool CanExecute(object parameter)
     {
-        if (this._canExecute == null)
-        {
-            return true;
-        }
-
-        // As in the untyped command, the overlap guard only runs when canExecute was supplied.
+        // As in the untyped command, the overlap guard runs with or without canExecute.
         if (Interlocked.Read(ref this._isExecuting) != 0)
         {
             return false;
+        }
+
+        if (this._canExecute == null)
+        {
+            return true;
         }
 
         // A null parameter is passed on as default(T), for example 0 for int.
@@ -95,11 +95,11 @@ public class AsyncRelayCommand<T> : ICommand
         try
         {
             // The same conversion order as CanExecute, so execution sees the value that was
-            // checked.
+            // checked. Each run resumes on the caller's context, so the requery in finally
+            // reaches the UI dispatcher.
             if (parameter == null)
             {
-                await this._execute(default)
-                    .ConfigureAwait(false);
+                await this._execute(default);
 
                 return;
             }
@@ -109,16 +109,14 @@ public class AsyncRelayCommand<T> : ICommand
                 await this._execute((T)Convert.ChangeType(
                         parameter,
                         typeof(T),
-                        null))
-                    .ConfigureAwait(false);
+                        null));
 
                 return;
             }
 
             if (parameter is T genericParameter)
             {
-                await this._execute(genericParameter)
-                    .ConfigureAwait(false);
+                await this._execute(genericParameter);
             }
         }
         finally

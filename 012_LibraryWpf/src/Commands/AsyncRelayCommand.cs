@@ -39,9 +39,8 @@ public class AsyncRelayCommand : ICommand
 
     public bool CanExecute(object parameter)
     {
-        // The in-progress guard applies only when a canExecute delegate was given; without one
-        // this always returns true, even during a run.
-        return this._canExecute == null || (Interlocked.Read(ref this._isExecuting) == 0 && this._canExecute());
+        // The in-progress guard applies with or without a canExecute delegate.
+        return Interlocked.Read(ref this._isExecuting) == 0 && (this._canExecute == null || this._canExecute());
     }
 
     /// <summary>
@@ -68,8 +67,8 @@ public class AsyncRelayCommand : ICommand
 
         try
         {
-            await this._execute()
-                .ConfigureAwait(false);
+            // Resumes on the caller's context, so the requery below reaches the UI dispatcher.
+            await this._execute();
         }
         catch (OperationCanceledException)
         {

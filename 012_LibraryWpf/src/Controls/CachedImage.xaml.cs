@@ -417,9 +417,17 @@ public partial class CachedImage
                     BitmapCreateOptions.IgnoreImageCache,
                     BitmapCacheOption.None);
 
-                SetImageSource(
-                    dependencyObject,
-                    bitmapFrame);
+                // The path may have changed while this file was read; only the current one is shown.
+                DispatcherHelper.CheckBeginInvokeOnUI(
+                    () =>
+                    {
+                        if (GetSourcePath(dependencyObject) == sourcePath)
+                        {
+                            SetImageSource(
+                                dependencyObject,
+                                bitmapFrame);
+                        }
+                    });
             });
     }
 

@@ -13,7 +13,12 @@ public class TransparentImage : Image
 {
     protected override HitTestResult HitTestCore(PointHitTestParameters hitTestParameters)
     {
-        BitmapSource bitmap = (BitmapSource)this.Source;
+        // Without a bitmap there are no pixels to read, so the usual hit test applies.
+        if (this.Source is not BitmapSource bitmap)
+        {
+            return base.HitTestCore(hitTestParameters);
+        }
+
         // The hit point is scaled from the rendered size to pixel coordinates; this assumes the
         // image fills ActualWidth by ActualHeight.
         int x = (int)((hitTestParameters.HitPoint.X / this.ActualWidth) * bitmap.PixelWidth);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Library.Archives;
 using Xunit;
@@ -36,6 +37,7 @@ namespace Library.Tests.Archives
         public async Task PackedFilesAreListedReadAndExtracted()
         {
             var archive = await PackAsync(("model.max", "модель"));
+            Assert.Equal("7z", Encoding.ASCII.GetString(File.ReadAllBytes(archive), 0, 2));
             Assert.Equal(new[] { "maps/file.txt", "model.max" }, (await _extractor.GetFileNamesAsync(archive)).Value.OrderBy(n => n));
             Assert.Equal("модель", (await _extractor.GetFileContentAsync(archive, "model.max", Encoding.GetEncoding(1251))).Value);
             Assert.Equal("from a file", Encoding.UTF8.GetString((await _extractor.GetFileContentAsync(archive, "maps/file.txt")).Value));
@@ -61,6 +63,10 @@ namespace Library.Tests.Archives
             Assert.True((await _extractor.GetFileNamesAsync(missing)).IsFaulted);
             Assert.True((await _extractor.ExtractAsync(missing, _folder)).IsFaulted);
             Assert.True((await _extractor.GetFileContentAsync(missing, "x")).IsFaulted);
+
+            var cancelled = _extractor.GetFileNamesAsync(missing, new CancellationToken(true));
+            Assert.Same(cancelled, await Task.WhenAny(cancelled, Task.Delay(5000)));
+            Assert.True(cancelled.IsCanceled);
         }
 
         /// <summary>

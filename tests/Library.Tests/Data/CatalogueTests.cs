@@ -97,6 +97,9 @@ namespace Library.Tests.Data
             Assert.IsType<System.Collections.Generic.KeyNotFoundException>((await collections.DeleteAccessCollectionAsync(_program.Settings.Token, 987654)).Exception);
             Assert.True((await collections.AddCollectionItemAsync(_program.Settings.Token, 987654, Seed.Chair)).IsFaulted);
             Assert.Equal(before, (await collections.GetCollectionsAsync()).Value.Count);
+            var service = _program.Locate<Services.Collections.ICollectionsService>();
+            Assert.IsType<Services.Exceptions.CollectionsServiceNotFoundException>((await service.GetCollectionAsync(_program.Settings.Token, 987654)).Exception);
+            Assert.IsType<Services.Exceptions.CollectionsServiceException>((await service.GetCollectionAsync("bad token", 987654)).Exception);
 
             // a bad token fails the sync before any cache is changed
             var vendors = (await _program.Locate<IVendorsProvider>().GetItemsAsync()).Value.Count;
@@ -168,6 +171,9 @@ namespace Library.Tests.Data
             Assert.Equal("Item model not exist", (await items.UploadItemAsync(new UploaderModelItem { Name = "Bench", CategoryId = 3 }, token)).Exception.Message);
             var model = Path.Combine(_program.Folder, "model.7z");
             File.WriteAllBytes(model, new byte[] { 1 });
+            var links = _program.Server.Requests.Count(r => r == "POST api/v1/items/TempLink");
+            Assert.Equal("Item main image is missing", (await items.UploadItemAsync(new UploaderModelItem { Name = "Bench", CategoryId = 3, Path = model }, token)).Exception.Message);
+            Assert.Equal(links, _program.Server.Requests.Count(r => r == "POST api/v1/items/TempLink"));
             Assert.True((await items.UploadItemAsync(new UploaderModelItem { Name = "Chair", Path = model, IsReplaceModel = true }, token, Seed.Chair)).IsFaulted);
             Assert.Contains("DELETE api/v1/items/TempLink", _program.Server.Requests);
         }

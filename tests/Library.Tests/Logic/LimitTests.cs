@@ -44,6 +44,11 @@ namespace Library.Tests.Logic
             // the next day the count starts again
             _program.Settings.CurrentDownloading = (day.CountInLimit << 9) | (DateTime.Now.DayOfYear - 1);
             Assert.Equal(LimitState.Available, await _program.Container.Locate<DownloadTotalLimitHelper>().IsLimitExpiredAsync());
+
+            // a setting set before any read is stored, also when it equals the default
+            new RegistrySettingsProvider(registry).IsAppRestarted = true;
+            new RegistrySettingsProvider(registry).IsAppRestarted = false;
+            Assert.False(new RegistrySettingsProvider(registry).IsAppRestarted);
         }
     }
 }

@@ -138,6 +138,7 @@ namespace Library.Tests.Logic
 
             var vendorItem = new ModelItem { Id = "x", Type = ItemType.Asset };
             Assert.True((await _program.Locate<IScriptGenerator>().GenerateAsync(vendorItem, ItemUseType.DragAndDrop)).IsFaulted);
+            Assert.True((await _program.Locate<IScriptGenerator>().GenerateAsync(chair, (ItemUseType)99)).IsFaulted);
 
             _program.Locate<ITempFolderCleaner>().Execute();
             Assert.False(File.Exists(script));
@@ -173,15 +174,20 @@ namespace Library.Tests.Logic
         [Fact]
         public async Task CategoryIsExportedWithItsImages()
         {
+            await _program.SyncAsync();
             var folder = Path.Combine(_program.Folder, "Export");
             var furniture = (await _program.Locate<Library.Data.Providers.Categories.ICategoriesProvider>().GetItemByIdAsync(1)).Value;
             var states = await _program.Locate<ICategoryDownloader>().DownloadCategoryAsync(furniture, folder, true, false, false, 2);
 
             Assert.Equal(new[] { Seed.Lamp, Seed.Chair }, states.Select(s => s.Item.Id));
-            Assert.All(states, s => Assert.Equal(ItemState.Completed, s.ItemState));
-            // the professional lamp's link is refused on the seed's initial tariff, so it has no files
+            // the professional lamp's link is refused on the seed's initial tariff, so it fails and has no files
+            Assert.Equal(new[] { ItemState.DownloadingError, ItemState.Completed }, states.Select(s => s.ItemState).ToArray());
             Assert.Single(Directory.GetFiles(folder, "*.7z", SearchOption.AllDirectories));
             Assert.Equal(2, Directory.GetFiles(folder, "*.png", SearchOption.AllDirectories).Count(f => Path.GetFileName(Path.GetDirectoryName(f)) == "images"));
+
+            // exported again without overwriting, the chair keeps its archive and main image
+            states = await _program.Locate<ICategoryDownloader>().DownloadCategoryAsync(furniture, folder, false, false, false, 2);
+            Assert.EndsWith(".7z", states[1].ResultFolder);
         }
 
         [Fact]

@@ -63,10 +63,13 @@ namespace Library.Tests.Logic
             var vendors = _program.Locate<IVendorFilter>();
             await vendors.RefreshVendorMarksAsync();
             vendors.MarkVendorCollection.Single(mark => mark.Vendor.Id == 2).IsChecked = true;
+            var chair = (await _program.Locate<IItemsProvider>().GetItemByIdAsync(Seed.Chair)).Value;
+            var chairVendor = chair.Vendor;
+            chair.Vendor = null;
             Assert.Equal(new[] { Seed.Table }, await FurnitureAsync());
+            chair.Vendor = chairVendor;
             vendors.DeselectAllVendors();
 
-            var chair = (await _program.Locate<IItemsProvider>().GetItemByIdAsync(Seed.Chair)).Value;
             await _program.Locate<IDownloadTaskQueue>().AddTaskAsync(chair, false);
             await AssertFilteredAsync(_program.Locate<IFilterByDownloaded>().FilterOnlyDownloaded, _program.Locate<IFilterByDownloaded>().CleanFilterOnlyDownloaded, Seed.Chair);
 

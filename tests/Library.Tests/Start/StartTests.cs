@@ -132,6 +132,7 @@ namespace Library.Tests.Start
 
                 await SetStateAsync(Seed.Stool, Item.DownloadingStates.NotLoaded);
                 Assert.Equal(DownloadItemResult.BeginDownloadingError, await new DownloadItemService().DownloadAsync(Seed.Stool));
+                Assert.Equal(DownloadItemResult.AnyFail, await new DownloadItemService().DownloadAsync(Seed.Table, Seed.Stool));
             }
             finally
             {

@@ -77,13 +77,16 @@ namespace Library.Data.Providers.UserGroups
             }
         }
 
-        public Task<TryResult<IReadOnlyCollection<UserGroup>>> UpdateGroupsAsync(string token, CancellationToken cancellationToken = default)
+        public async Task<TryResult<IReadOnlyCollection<UserGroup>>> UpdateGroupsAsync(string token, CancellationToken cancellationToken = default)
         {
-            // Clearing without the lock means a fetch still running can store its older result
-            // after this, and the next call then returns that.
-            _userGroups = default;
+            // Cleared under the lock, so a fetch still running stores its older result before
+            // this and the call below fetches anew.
+            using (await _asyncLock.LockAsync(cancellationToken).ConfigureAwait(false))
+            {
+                _userGroups = default;
+            }
 
-            return GetGroupsAsync(token, cancellationToken);
+            return await GetGroupsAsync(token, cancellationToken).ConfigureAwait(false);
         }
     }
 }

@@ -183,6 +183,12 @@ ItemId, CollectionId, CreatedAt
                 return $"(@ItemId{index}, @CollectionId{index}, @CreatedAt{index})";
             }));
 
+            // No rows give no statement, as an empty VALUES list is not valid SQL.
+            if (values.Length == 0)
+            {
+                return Task.FromResult(TryResult.Success);
+            }
+
             // Because all rows go in one statement, a row the database rejects makes the whole
             // statement fail, and none of the rows are added.
             return ExecuteAsync(
