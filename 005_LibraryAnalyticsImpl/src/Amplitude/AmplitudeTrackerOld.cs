@@ -229,11 +229,11 @@ namespace Library.Analytics.Impl.Amplitude
         }
 
         /// <summary>
-        /// True until identification has run and again after Dispose.
+        /// True until identification has completed and again after Dispose.
         /// </summary>
         private bool IsNotIdentified()
         {
-            return _user == null || _device == null;
+            return !_isIdentified || _user == null || _device == null;
         }
 
         private static IReadOnlyDictionary<string, object> ToDictionary<T>(T obj)

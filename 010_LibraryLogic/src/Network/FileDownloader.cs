@@ -95,8 +95,9 @@ namespace Library.Logic.Network
                         downloadedSize += readSize;
 
                         // downloadedSize includes bytes already on disk, so the percent covers the
-                        // whole file: 600 of 1000 bytes reports 60.
-                        if (numberOfBytesToRead > 0)
+                        // whole file: 600 of 1000 bytes reports 60. Without a known size nothing is
+                        // reported.
+                        if (numberOfBytesToRead > 0 && fileSize > 0)
                             progress?.Report((int)((double)downloadedSize / ((double)fileSize) * 100));
                     }
 

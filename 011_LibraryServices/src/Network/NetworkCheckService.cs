@@ -124,9 +124,19 @@ namespace Library.Services.Network
                       // The delay comes first, so the first background update runs one interval
                       // after starting.
                       await Task.Delay(CheckDelayTimeSpan).ConfigureAwait(false);
-                      UpdateIsConnectedAsync(CheckDelayTimeSpan).FireAndForgetSafeAsync();
+                      UpdateIsConnectedLockedAsync().FireAndForgetSafeAsync();
                   }
               });
+
+            // Takes the callers' lock, so a tick never writes the state alongside a refresh or
+            // an earlier tick.
+            async Task UpdateIsConnectedLockedAsync()
+            {
+                using (await _asyncLock.LockAsync().ConfigureAwait(false))
+                {
+                    await UpdateIsConnectedAsync(CheckDelayTimeSpan).ConfigureAwait(false);
+                }
+            }
         }
     }
 }
