@@ -123,9 +123,9 @@ namespace Library.Archives
                 // Add the files by path.
                 if (filesByPath != null)
                 {
-                    // A duplicate destination name makes Add throw; streams opened before that
-                    // point are disposed on that path too.
-                    filesByPath.ForEach(file => streamDictionary.Add(file.DestinationFileName, File.OpenRead(file.SourceFilePath)));
+                    // A duplicate destination name makes Add throw before its file is opened;
+                    // streams opened before that point are disposed on that path too.
+                    filesByPath.ForEach(file => streamDictionary.Add(file.DestinationFileName, streamDictionary.ContainsKey(file.DestinationFileName) ? null : File.OpenRead(file.SourceFilePath)));
                 }
 
                 // Add the files by content.

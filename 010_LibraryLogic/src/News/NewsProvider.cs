@@ -85,7 +85,13 @@ namespace Library.Logic.News
                                        .OrderByDescending(n => n.Index)
                                        .ToArray();
 
-            var currentNews = sortedNews.FirstOrDefault(n => n.IsCritical) ?? sortedNews.FirstOrDefault();
+            // No maintenance news among them is reported as a failure, as no news at all is.
+            if (!sortedNews.Any())
+            {
+                return new Exception("Нет новых новостей").ToFailedTryResult();
+            }
+
+            var currentNews = sortedNews.FirstOrDefault(n => n.IsCritical) ?? sortedNews.First();
 
             var baseUrl = await _baseNewsUrlProvider.GetBaseUrlAsync().ConfigureAwait(false);
             return CreateNewsInfo(baseUrl, currentNews);

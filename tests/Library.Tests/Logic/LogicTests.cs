@@ -122,8 +122,7 @@ namespace Library.Tests.Logic
         public async Task NoMaintenanceNewsIsNoNews()
         {
             var maintenance = await _program.Locate<INewsProvider>().GetMaintenanceNewsAsync(0);
-            Assert.False(maintenance.IsFaulted, maintenance.Exception?.ToString());
-            Assert.Null(maintenance.Value);
+            Assert.True(maintenance.IsFaulted);
         }
 
         [Fact]
