@@ -1,5 +1,5 @@
 // Stand-in for the product's web API server, which can't be had here: serves every route that
-// 006_LibraryApi calls on HttpListener, from seed.json and in-memory state. Sign-in and billing are
+// Library.Api calls on HttpListener, from seed.json and in-memory state. Sign-in and billing are
 // plain stand-ins: tokens are random strings, and a purchase or subscription stays unpaid unless a
 // test calls MarkPaid; an item's link and drop go only to a user who may have the item.
 using System;
