@@ -1,5 +1,5 @@
 // Replacement of SevenZipSharp (namespace SevenZip), which is not served here and needs a native
-// 7z.dll: the members that 007_LibraryArchives calls, handing the work to SharpCompress, which reads
+// 7z.dll: the members that Library.Archives calls, handing the work to SharpCompress, which reads
 // 7z, zip, rar and tar archives and encodes LZMA; the 7z container around it is written here.
 using System;
 using System.Collections.Generic;
