@@ -1,5 +1,5 @@
 // Stand-in for the Microsoft.Xaml.Behaviors.Wpf package, which is not served here: the members that
-// 012_LibraryWpf calls, attaching a behavior to an element when it is added to the element's
+// Library.Wpf calls, attaching a behavior to an element when it is added to the element's
 // behaviors and detaching it when it is removed.
 using System;
 using System.Collections.Generic;
