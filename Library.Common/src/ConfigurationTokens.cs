@@ -49,8 +49,8 @@ namespace Library.Common
         public static readonly string VkLink = "vk.com/exampleapp";
         public static readonly string VkLinkUrl = "https://vk.com/exampleapp";
         public static readonly string TranslateCollectionNamePrefix = "CollectionName_";
-        public static readonly string DragItemIdFormat = $"ItemId";
-        public static readonly string DragImageIdFormat = $"ImageItemId";
+        public static readonly string DragItemIdFormat = "ItemId";
+        public static readonly string DragImageIdFormat = "ImageItemId";
         public static readonly int MainWindowWidthOnOnboarding = 1020;
         public static readonly int MainWindowHeightOnOnboarding = 660;
         // ReSharper disable once InconsistentNaming
@@ -142,9 +142,9 @@ namespace Library.Common
         public static readonly int ShowNextItemDialogLeftOffset = 50;
         public static readonly int ShowNextItemDialogRightOffset = 10;
         public static readonly int ShowNextItemDialogBottomOffset = 10;
-        public static readonly string UsedDropsAmplitudeFiledName = "UsedDrops";
-        public static readonly string TotalUsedDropsAmplitudeFiledName = "TotalUsedDrops";
-        public static readonly string TotalSessionCountAmplitudeFiledName = "TotalSessionCount";
+        public static readonly string UsedDropsAmplitudeFieldName = "UsedDrops";
+        public static readonly string TotalUsedDropsAmplitudeFieldName = "TotalUsedDrops";
+        public static readonly string TotalSessionCountAmplitudeFieldName = "TotalSessionCount";
 
         public static readonly string FixedCollectionNameHistory = "History";
         public static readonly string FixedCollectionNameFavorites = "Favorites";
