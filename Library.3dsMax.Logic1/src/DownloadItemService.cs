@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using Library._3dsMax.Logic1;
 using Library.Analytics.Impl.Logger;
 using Library.Common;
 using Library.Data.Database;

@@ -62,10 +62,10 @@ namespace Library._3dsMax.Logic1
 
                 // A button counts as present when any Item has the same actionID, ignoring case,
                 // whatever its other attributes.
-                var matchingElements = itemsElement.Elements("Item").FirstOrDefault(element =>
+                var matchingElement = itemsElement.Elements("Item").FirstOrDefault(element =>
                     string.Equals(element.Attribute("actionID")?.Value, actionId, StringComparison.OrdinalIgnoreCase));
 
-                if (matchingElements != null)
+                if (matchingElement != null)
                 {
                     return "ButtonExist";
                 }
