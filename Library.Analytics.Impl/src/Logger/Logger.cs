@@ -60,14 +60,14 @@ namespace Library.Analytics.Impl.Logger
             }
         }
 
-        public void LogWithTrack(System.Exception exception, ExceptionType exceptionType = ExceptionType.Handled, bool includeStackTrace = true)
+        public void LogWithTrack(Exception exception, ExceptionType exceptionType = ExceptionType.Handled, bool includeStackTrace = true)
         {
             // Runs in the background; failures are swallowed, so callers never wait on the network
             // or disk.
             Task.Run(() => LogWithTrackAsync(exception, exceptionType, includeStackTrace)).FireAndForgetSafeAsync();
         }
 
-        private async Task LogWithTrackAsync(System.Exception exception, ExceptionType exceptionType, bool includeStackTrace = true)
+        private async Task LogWithTrackAsync(Exception exception, ExceptionType exceptionType, bool includeStackTrace = true)
         {
             var description = CachedEnumDescription.GetCachedDescription(exceptionType);
             var innerExceptions = exception.ExpandInnerExceptions(includeStackTrace);
