@@ -37,7 +37,7 @@ namespace Library.Api
 
         public LibraryApiClient(IBaseUrlProvider baseUrlProvider, IBaseNewsUrlProvider baseNewsUrlProvider, IRequestErrorHandler requestErrorHandler)
         {
-            // Pre-load API URL so this API willn't block the main thread when it encounters 1st request to the API server on UI thread
+            // Pre-load API URL so this API won't block the main thread when it encounters 1st request to the API server on UI thread
             Task.Run(() => baseUrlProvider.GetBaseUrlAsync());
 
             // All clients except news share one base URL provider, so the pre-load started above

@@ -79,8 +79,7 @@ namespace Library.Api.BaseUrl
 
         private async Task FindAvailableAddressAsync()
         {
-            var availableAddress = await GetFirstNotFaultedPingAsync().ConfigureAwait(false);
-            _availableAddress = availableAddress;
+            _availableAddress = await GetFirstNotFaultedPingAsync().ConfigureAwait(false);
 
             // Set even when no address answered, so later calls throw at once rather than pinging
             // again until RefreshBaseUrl.
