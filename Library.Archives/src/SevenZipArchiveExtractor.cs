@@ -8,11 +8,6 @@ using System.Threading.Tasks;
 using Library.Infrastructure;
 using Library.Infrastructure.Extensions;
 using SevenZip;
-using static Library.Infrastructure.Extensions.EnumerableExtensions;
-using static Library.Infrastructure.Extensions.FileExtensions;
-using static Library.Infrastructure.Extensions.StringExtensions;
-using static Library.Infrastructure.Extensions.TaskExtensions;
-using static Library.Infrastructure.Extensions.TryResultExtensions;
 
 namespace Library.Archives
 {
@@ -78,7 +73,7 @@ namespace Library.Archives
         {
             TaskCompletionSource<TryResult<byte[]>> tcs = new TaskCompletionSource<TryResult<byte[]>>();
 
-            Task.Run(() => GetContentAsync(archivePath, archiveFileName, tcs, b => b), cancellationToken)
+            Task.Run(() => GetContent(archivePath, archiveFileName, tcs, b => b), cancellationToken)
                 .ContinueWith(task => tcs.TrySetCanceled(), TaskContinuationOptions.OnlyOnCanceled).FireAndForgetSafeAsync();
 
             return tcs.Task;
@@ -88,7 +83,7 @@ namespace Library.Archives
         {
             TaskCompletionSource<TryResult<string>> tcs = new TaskCompletionSource<TryResult<string>>();
 
-            Task.Run(() => GetContentAsync(archivePath, archiveFileName, tcs, b => (encoding ?? Encoding.UTF8).GetString(b)), cancellationToken)
+            Task.Run(() => GetContent(archivePath, archiveFileName, tcs, b => (encoding ?? Encoding.UTF8).GetString(b)), cancellationToken)
                 .ContinueWith(task => tcs.TrySetCanceled(), TaskContinuationOptions.OnlyOnCanceled).FireAndForgetSafeAsync();
 
             return tcs.Task;
@@ -166,13 +161,13 @@ namespace Library.Archives
         {
             try
             {
-                using (SevenZipExtractor tmp = new SevenZipExtractor(archivePath))
+                using (SevenZipExtractor extractor = new SevenZipExtractor(archivePath))
                 {
-                    Int32 counter = 0;
+                    int counter = 0;
                     // Directories are skipped both here and in the loop, so the count matches the
                     // number of iterations.
-                    Int32 count = tmp.ArchiveFileData.Count(archiveFileInfo => !archiveFileInfo.IsDirectory);
-                    foreach (var sourceFile in tmp.ArchiveFileData.Where(archiveFileInfo => !archiveFileInfo.IsDirectory))
+                    int count = extractor.ArchiveFileData.Count(archiveFileInfo => !archiveFileInfo.IsDirectory);
+                    foreach (var sourceFile in extractor.ArchiveFileData.Where(archiveFileInfo => !archiveFileInfo.IsDirectory))
                     {
                         // Progress runs from 0 up to below 100, for example 3 of 4 files done
                         // gives 75; 100 is never reported, and an archive with no files reports
@@ -190,11 +185,11 @@ namespace Library.Archives
                         Path.GetDirectoryName(destinationFilePath).CreateDirectoryIfMissing();
 
                         // Extract the path into the file path.
-                        using (FileStream logFileStream = File.Create(destinationFilePath))
+                        using (FileStream destinationFileStream = File.Create(destinationFilePath))
                         {
                             // The entry is extracted by name, so duplicate names inside the
                             // archive all read the same entry.
-                            tmp.ExtractFile(sourceFile.FileName, logFileStream);
+                            extractor.ExtractFile(sourceFile.FileName, destinationFileStream);
                         }
 
                         counter++;
@@ -257,17 +252,17 @@ namespace Library.Archives
         /// Reads one entry fully into memory, then converts it with getResult, so large entries are
         /// held whole as bytes.
         /// </summary>
-        private static void GetContentAsync<TResult>(string archivePath, string archiveFileName, TaskCompletionSource<TryResult<TResult>> taskCompletionSource, Func<byte[], TResult> getResult)
+        private static void GetContent<TResult>(string archivePath, string archiveFileName, TaskCompletionSource<TryResult<TResult>> taskCompletionSource, Func<byte[], TResult> getResult)
         {
             try
             {
                 using (SevenZipExtractor extractor = new SevenZipExtractor(archivePath))
                 {
-                    using (MemoryStream embddedFileStream = new MemoryStream())
+                    using (MemoryStream embeddedFileStream = new MemoryStream())
                     {
-                        extractor.ExtractFile(archiveFileName, embddedFileStream);
+                        extractor.ExtractFile(archiveFileName, embeddedFileStream);
                         // A conversion failure is caught below and becomes a failed result.
-                        taskCompletionSource.SetResult(getResult(embddedFileStream.ToArray()));
+                        taskCompletionSource.SetResult(getResult(embeddedFileStream.ToArray()));
                     }
                 }
             }
