@@ -54,7 +54,7 @@ namespace Library.Data.Providers.Vendors
             }
 
             // Duplicate ids in the input collapse to their first occurrence.
-            var receivedVendors = vendors.GroupBy(by => by.Id).ToDictionary(group => group.Key, group => group.First());
+            var receivedVendors = vendors.GroupBy(vendor => vendor.Id).ToDictionary(group => group.Key, group => group.First());
 
             foreach (var oldVendor in _vendors.Values)
             {
