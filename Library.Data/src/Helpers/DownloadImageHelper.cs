@@ -1,3 +1,4 @@
+using Library.Api.Base;
 using Library.Data.ImageValidator;
 using Library.Infrastructure;
 using Library.Infrastructure.Extensions;
@@ -46,7 +47,7 @@ namespace Library.Data.Helpers
                     continue;
                 }
 
-                if (!downloadResult.Value.TryGetValue("Content-Type", out var contentType))
+                if (!downloadResult.Value.TryGetValue(ResponseHeaders.ContentType, out var contentType))
                 {
                     exception = new InvalidOperationException("Missing Content-Type header in download image result");
                     break;

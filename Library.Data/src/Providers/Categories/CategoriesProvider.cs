@@ -231,7 +231,7 @@ namespace Library.Data.Providers.Categories
             var path = System.IO.Path.Combine(cacheFolderResult.Value, "Cache", category.Id.ToString(), "Images");
             path.CreateDirectoryIfMissing();
 
-            var imagePathWithoutExtension = System.IO.Path.Combine(path, 170.ToString());
+            var imagePathWithoutExtension = System.IO.Path.Combine(path, ImageHelper.SmallImageHeight.ToString());
             var imageDownloadResult = await DownloadImageAsync(
                     filename => DownloadImageAsync(category.Id, filename, token),
                     imagePathWithoutExtension)
