@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
+using Library.Api.Base;
 using Library.Api.ItemDownloaderApi;
 using Library.Data.Providers.Vendors;
 using Library.Domain.DTO;
@@ -293,7 +294,7 @@ namespace Library.Logic.Network
 
             // The header lookup is an exact-key match on "Content-Type". Without this header, the
             // extension for the main image cannot be chosen.
-            if (!downloadResult.Value.TryGetValue("Content-Type", out var contentType))
+            if (!downloadResult.Value.TryGetValue(ResponseHeaders.ContentType, out var contentType))
             {
                 tempFileName.RemoveFileSafe();
                 return (new InvalidOperationException("Missing Content-Type header in download image result")).ToFailedTryResult();

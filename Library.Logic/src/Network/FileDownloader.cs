@@ -78,9 +78,7 @@ namespace Library.Logic.Network
                     // 400-byte partial file. A new file starts at 0.
                     request.AddRange(downloadedSize);
 
-                    var responseTask = request.GetResponseAsync().ConfigureAwait(false); //if failed, WebException will be thrown
-
-                    var response = ((HttpWebResponse) await responseTask);
+                    var response = (HttpWebResponse)await request.GetResponseAsync().ConfigureAwait(false); //if failed, WebException will be thrown
 
                     responseStream = response.GetResponseStream();
 
@@ -98,7 +96,7 @@ namespace Library.Logic.Network
                         // whole file: 600 of 1000 bytes reports 60. Without a known size nothing is
                         // reported.
                         if (numberOfBytesToRead > 0 && fileSize > 0)
-                            progress?.Report((int)((double)downloadedSize / ((double)fileSize) * 100));
+                            progress?.Report((int)((double)downloadedSize / fileSize * 100));
                     }
 
                     retResult = TryResult.Success;
