@@ -24,9 +24,9 @@ namespace Library.Services.CryptHelper
         /// </summary>
         public byte[] HashString(string input)
         {
-            using (MD5 md5 = System.Security.Cryptography.MD5.Create())
+            using (MD5 md5 = MD5.Create())
             {
-                byte[] inputBytes = System.Text.Encoding.UTF8.GetBytes(input);
+                byte[] inputBytes = Encoding.UTF8.GetBytes(input);
                 return md5.ComputeHash(inputBytes);
             }
         }
