@@ -502,8 +502,7 @@ public partial class CachedImage
 
             bmp.Render(drawingVisual);
 
-            BitmapFrame frame = BitmapFrame.Create(bmp);
-            return frame;
+            return BitmapFrame.Create(bmp);
         }
         catch
         {
