@@ -13,8 +13,8 @@ namespace Library.Infrastructure.Network
         public async Task<bool> CheckIsConnectedAsync(TimeSpan timeout, CancellationToken cancellationToken)
         {
             var check = Task.Run(() => NetworkInterface.GetIsNetworkAvailable(), cancellationToken);
-            var timeOut = Task.Delay(timeout, cancellationToken).ContinueWith(_ => false, TaskScheduler.Default);
-            var finished = await Task.WhenAny(check, timeOut).ConfigureAwait(false);
+            var timeoutTask = Task.Delay(timeout, cancellationToken).ContinueWith(_ => false, TaskScheduler.Default);
+            var finished = await Task.WhenAny(check, timeoutTask).ConfigureAwait(false);
             return finished == check && check.Status == TaskStatus.RanToCompletion && check.Result;
         }
     }
