@@ -52,9 +52,7 @@ namespace Library.Logic.ItemsSelector
             if (itemsTryResult.IsFaulted)
                 return itemsTryResult.ChangePayload();
 
-            ModelItem[] items = await GetFilteredItemsAsync(itemsTryResult.Value, true).ConfigureAwait(false);
-
-            return items;
+            return await GetFilteredItemsAsync(itemsTryResult.Value, true).ConfigureAwait(false);
         }
 
         public async Task<TryResult<IReadOnlyCollection<ModelItem>>> GetItemsByCategoryAsync(int categoryId, bool isProAvailable)
@@ -64,10 +62,8 @@ namespace Library.Logic.ItemsSelector
             if (itemsTryResult.IsFaulted)
                 return itemsTryResult.ChangePayload();
 
-            ModelItem[] filteredItems = await GetFilteredAndSortedItemsAsync(itemsTryResult.Value, isProAvailable, true)
+            return await GetFilteredAndSortedItemsAsync(itemsTryResult.Value, isProAvailable, true)
                 .ConfigureAwait(false);
-
-            return filteredItems;
         }
 
         public async Task<TryResult<IReadOnlyCollection<ModelItem>>> GetItemsByCollectionAsync(int collectionId, bool isProAvailable)
@@ -88,11 +84,9 @@ namespace Library.Logic.ItemsSelector
 
             // Newest addition to the collection comes first; the item's own creation time only
             // breaks ties between equal addition times.
-            ModelItem[] itemsSortedByAdditionTime = items.OrderByDescending(item => collectionItems[item.Id].CreatedAt)
+            return items.OrderByDescending(item => collectionItems[item.Id].CreatedAt)
                 .ThenByDescending(item => item.CreatedAt)
                 .ToArray();
-
-            return itemsSortedByAdditionTime;
         }
 
         public async Task<TryResult<IReadOnlyCollection<ModelItem>>> GetItemsForFilteredCategoriesAsync()
@@ -102,9 +96,7 @@ namespace Library.Logic.ItemsSelector
                 return new InvalidOperationException("Filter must be applied").ToFailedTryResult();
 
             IReadOnlyCollection<ModelItem> itemsForFilteredCategories = await _filterByItemsQuery.GetFilteredItemsAsync().ConfigureAwait(false);
-            ModelItem[] items = await GetFilteredItemsAsync(itemsForFilteredCategories, true).ConfigureAwait(false);
-
-            return items;
+            return await GetFilteredItemsAsync(itemsForFilteredCategories, true).ConfigureAwait(false);
         }
 
         private async Task<ModelItem[]> GetFilteredAndSortedItemsAsync(IEnumerable<ModelItem> items, bool isProAvailable, bool isApplyCurrentApplicationMode)
