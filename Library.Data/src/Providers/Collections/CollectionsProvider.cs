@@ -581,9 +581,7 @@ public class CollectionsProvider : BaseProvider<CollectionDto>, ICollectionsProv
                     return collectionResult.ChangePayload<CollectionDto>();
                 }
 
-                var collection = await AddCollectionCacheInternalAsync(collectionResult.Value).ConfigureAwait(false);
-
-                return collection;
+                return await AddCollectionCacheInternalAsync(collectionResult.Value).ConfigureAwait(false);
             });
     }
 
@@ -634,9 +632,7 @@ public class CollectionsProvider : BaseProvider<CollectionDto>, ICollectionsProv
                     return collectionResult.ChangePayload<CollectionDto>();
                 }
 
-                var collection = await AddCollectionCacheInternalAsync(collectionResult.Value).ConfigureAwait(false);
-
-                return collection;
+                return await AddCollectionCacheInternalAsync(collectionResult.Value).ConfigureAwait(false);
             });
     }
 
