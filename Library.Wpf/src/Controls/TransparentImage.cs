@@ -55,10 +55,8 @@ public class TransparentImage : Image
             return null;
         }
 
-        PointHitTestResult result = new PointHitTestResult(
+        return new PointHitTestResult(
             this,
             hitTestParameters.HitPoint);
-
-        return result;
     }
 }
