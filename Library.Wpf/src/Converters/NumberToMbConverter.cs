@@ -14,11 +14,11 @@ namespace Library.Wpf.Converters
             switch (value)
             {
                 case long l:
-                    return NumberToMbConverter.ToMbString(l);
+                    return ToMbString(l);
                 case int i:
-                    return NumberToMbConverter.ToMbString(i);
+                    return ToMbString(i);
                 case double d:
-                    return NumberToMbConverter.ToMbString(d);
+                    return ToMbString(d);
             }
 
             return string.Empty;
