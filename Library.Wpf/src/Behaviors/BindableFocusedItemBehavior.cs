@@ -72,23 +72,23 @@ public class BindableFocusedItemBehavior : Behavior<TreeView>
 
         // Only containers already generated can be searched; collapsed or virtualized branches
         // produce none, and then null is returned.
-        var itemContainerTuples = containerGenerator.Items
+        var itemContainers = containerGenerator.Items
             .Select(containerGenerator.ContainerFromItem)
             .OfType<TreeViewItem>();
 
         // try to find the item as a child of the current item (tunneling down)
-        foreach (var itemContainerTuple in itemContainerTuples)
+        foreach (var itemContainer in itemContainers)
         {
             // Depth-first: this node's direct children are checked before recursing into their
             // descendants.
-            if (itemContainerTuple.ItemContainerGenerator.ContainerFromItem(item) is TreeViewItem innerTreeViewItem)
+            if (itemContainer.ItemContainerGenerator.ContainerFromItem(item) is TreeViewItem innerTreeViewItem)
             {
                 return innerTreeViewItem;
             }
 
             // recursively call this function in order to get the next level container (+1)
             treeViewItem = ContainerFromItem(
-                itemContainerTuple.ItemContainerGenerator,
+                itemContainer.ItemContainerGenerator,
                 item);
 
             if (treeViewItem != null)
