@@ -59,15 +59,13 @@ public class PartedTextBlockBehavior
             // Part types other than TextPart and LinkPart are skipped silently.
             switch (currentPart)
             {
-                case TextPart:
+                case TextPart textPart:
                     AppendTextToDescription(
                         textBlock,
-                        ((TextPart)currentPart).Text);
+                        textPart.Text);
 
                     break;
-                case LinkPart:
-                    LinkPart linkPart = (LinkPart)currentPart;
-
+                case LinkPart linkPart:
                     AppendLinkToDescription(
                         textBlock,
                         linkPart.Link,
