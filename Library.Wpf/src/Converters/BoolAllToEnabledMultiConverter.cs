@@ -15,8 +15,8 @@ namespace Library.Wpf.Converters
         {
             return values.All(value =>
             {
-                if (value is bool)
-                    return (bool) value;
+                if (value is bool flag)
+                    return flag;
                 return bool.TryParse(value?.ToString(), out var result) && result;
             });
         }

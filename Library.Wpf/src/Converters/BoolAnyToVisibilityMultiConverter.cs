@@ -27,8 +27,8 @@ namespace Library.Wpf.Converters
         {
             return values.Any(value =>
             {
-                if (value is bool)
-                    return (bool) value;
+                if (value is bool flag)
+                    return flag;
                 return bool.TryParse(value?.ToString(), out var result) && result;
             })
                 ? Visibility.Visible
