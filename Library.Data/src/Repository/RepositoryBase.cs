@@ -90,7 +90,7 @@ namespace Library.Data.Repository
                 LogWithTrack(ex);
                 // Any exception, including one from opening the connection, is logged and returned
                 // as a failed result. It is never rethrown.
-                return (TryResult<TValue>)ex.ToFailedTryResult();
+                return ex.ToFailedTryResult();
             }
         }
 
