@@ -51,7 +51,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<InfoDto>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -67,7 +67,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<InfoDto>)new ItemsServiceException("Can't retrieve items parts from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve items parts from server", ex).ToFailedTryResult();
             }
         }
         
@@ -75,7 +75,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<IReadOnlyCollection<ItemDto>>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -88,7 +88,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<IReadOnlyCollection<ItemDto>>)new ItemsServiceException("Can't retrieve items part from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve items part from server", ex).ToFailedTryResult();
             }
         }
         
@@ -96,7 +96,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<IReadOnlyCollection<ItemDto>>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -109,7 +109,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<IReadOnlyCollection<ItemDto>>)new ItemsServiceException("Can't retrieve items owned from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve items owned from server", ex).ToFailedTryResult();
             }
         }
         
@@ -122,7 +122,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<IReadOnlyCollection<ItemSearchDto>>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -135,7 +135,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<IReadOnlyCollection<ItemSearchDto>>)new ItemsServiceException("Can't retrieve items search from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve items search from server", ex).ToFailedTryResult();
             }
         }
 
@@ -146,7 +146,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<ItemDto>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -159,7 +159,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<ItemDto>)new ItemsServiceException("Can't retrieve item from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve item from server", ex).ToFailedTryResult();
             }
         }
         
@@ -170,7 +170,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<ItemTagsDto>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -183,7 +183,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<ItemTagsDto>)new ItemsServiceException("Can't retrieve item tags from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve item tags from server", ex).ToFailedTryResult();
             }
         }
         
@@ -194,7 +194,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<ItemModelDto>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -207,7 +207,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<ItemModelDto>)new ItemsServiceException("Can't retrieve item link from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve item link from server", ex).ToFailedTryResult();
             }
         }
         
@@ -219,7 +219,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<ItemExistDto>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -232,7 +232,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<ItemExistDto>)new ItemsServiceException("Can't retrieve item exists from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve item exists from server", ex).ToFailedTryResult();
             }
         }
         
@@ -303,7 +303,7 @@ namespace Library.Services.Items
                     
                     if (checkIfIsItemExistResult.IsFaulted)
                     {
-                        return (TryResult<ItemDto>)new Exception($"Check is item exists failed: {checkIfIsItemExistResult.Exception.Message}").ToFailedTryResult();
+                        return new Exception($"Check is item exists failed: {checkIfIsItemExistResult.Exception.Message}").ToFailedTryResult();
                     }
 
                     // A successful check that reports no match leaves the target id null, which
@@ -316,21 +316,21 @@ namespace Library.Services.Items
                 // duplicate item is created under the same name and category.
                 if (item.IsReplaceModel is false && item.IsReplaceAdditionalImages is false && existedItemId is not null)
                 {
-                    return (TryResult<ItemDto>)new Exception("Item exist").ToFailedTryResult();
+                    return new Exception("Item exist").ToFailedTryResult();
                 }
 
                 // An image-only replace must supply at least one additional image. A null or empty
                 // list fails here instead of sending an update with nothing in it.
                 if (item.IsReplaceModel is false && item.IsReplaceAdditionalImages && additionalImages?.Any() is not true)
                 {
-                    return (TryResult<ItemDto>)new Exception("Item with replace additional images only, not contain any additional images").ToFailedTryResult();
+                    return new Exception("Item with replace additional images only, not contain any additional images").ToFailedTryResult();
                 }
                 
                 // This check covers both new and existing items whenever additional-image
                 // replacement is requested for the Multitexture type.
                 if (item.IsReplaceAdditionalImages && item.Type == ItemType.Multitexture)
                 {
-                    return (TryResult<ItemDto>)new Exception("Uploading additional images for Multitexture is forbidden").ToFailedTryResult();
+                    return new Exception("Uploading additional images for Multitexture is forbidden").ToFailedTryResult();
                 }
                 
                 // The first progress report has no flags set and is sent only after every
@@ -344,21 +344,21 @@ namespace Library.Services.Items
                 {
                     if (item.Path.IsNullOrEmpty())
                     {
-                        return (TryResult<ItemDto>)new Exception("Item model not exist").ToFailedTryResult();
+                        return new Exception("Item model not exist").ToFailedTryResult();
                     }
 
                     // Only a new item requires a main image; it is checked before the upload link
                     // is created. For an existing item the current image is kept when none is given.
                     if (existedItemId is null && item.Image.IsNullOrEmpty())
                     {
-                        return (TryResult<ItemDto>)new Exception("Item main image is missing").ToFailedTryResult();
+                        return new Exception("Item main image is missing").ToFailedTryResult();
                     }
                     
                     var linkResponse = await _itemsApi.CreateItemLinkAsync(token, cancellationToken).ConfigureAwait(false);
 
                     if (linkResponse.Status == ResponseStatus.Error || !linkResponse.Error.IsNullOrEmpty())
                     {
-                        return (TryResult<ItemDto>)new CategoriesServiceException($"Create link error: [{linkResponse.Status}] {linkResponse.Error}").ToFailedTryResult();
+                        return new CategoriesServiceException($"Create link error: [{linkResponse.Status}] {linkResponse.Error}").ToFailedTryResult();
                     }
 
                     // The link is kept in a local as well as on the request so the catch blocks
@@ -465,7 +465,7 @@ namespace Library.Services.Items
                     // ignored
                 }
                 
-                return (TryResult<ItemDto>)new Exception($"Can't upload modelItem: {ex.Content}", ex).ToFailedTryResult();
+                return new Exception($"Can't upload modelItem: {ex.Content}", ex).ToFailedTryResult();
             }
             catch (Exception ex)
             {
@@ -483,7 +483,7 @@ namespace Library.Services.Items
                     // ignored
                 }
                 
-                return (TryResult<ItemDto>)new Exception("Can't upload modelItem", ex).ToFailedTryResult();
+                return new Exception("Can't upload modelItem", ex).ToFailedTryResult();
             }
         }
         
@@ -556,7 +556,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<ItemVotingStatusDto>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -569,7 +569,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<ItemVotingStatusDto>)new ItemsServiceException("Can't retrieve item voting statuses from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve item voting statuses from server", ex).ToFailedTryResult();
             }
         }
         
@@ -581,7 +581,7 @@ namespace Library.Services.Items
         {
             if (!await _networkCheckService.GetIsConnectedAsync().ConfigureAwait(false))
             {
-                return (TryResult<ItemVotingStatusDto>)new ItemsServiceException("Network connection error.").ToFailedTryResult();
+                return new ItemsServiceException("Network connection error.").ToFailedTryResult();
             }
 
             try
@@ -596,7 +596,7 @@ namespace Library.Services.Items
             }
             catch (Exception ex)
             {
-                return (TryResult<ItemVotingStatusDto>)new ItemsServiceException("Can't retrieve item voting statuses from server", ex).ToFailedTryResult();
+                return new ItemsServiceException("Can't retrieve item voting statuses from server", ex).ToFailedTryResult();
             }
         }
     }
