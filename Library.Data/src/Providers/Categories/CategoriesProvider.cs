@@ -182,7 +182,7 @@ namespace Library.Data.Providers.Categories
 
         public Task<TryResult<ICollection<CategoryItem>>> GetAllItemsAsync()
         {
-            return this.WaitReadyAndGetValueAsync(() => (ICollection<CategoryItem>)_categories.Values);
+            return this.WaitReadyAndGetValueAsync(() => _categories.Values);
         }
 
         public Task<TryResult<CategoryItem>> GetItemByIdAsync(int id)
