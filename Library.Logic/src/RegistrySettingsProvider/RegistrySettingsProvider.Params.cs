@@ -229,7 +229,7 @@ public partial class RegistrySettingsProvider
     {
         // A blank tab name never touches the registry and always yields null.
         return tabName.IsNullOrWhiteSpace()
-            ? (int?)null
+            ? null
             : GetTabLastCategorySetting(tabName).GetValue(_registryProvider);
     }
 
