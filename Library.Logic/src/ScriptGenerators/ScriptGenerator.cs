@@ -67,29 +67,29 @@ namespace Library.Logic.ScriptGenerators
 
             // The template is read from a Scripts folder next to the executable, not from the
             // cache folder.
-            string template = Path.Combine(_templatesDirectory, ScriptName);
-            if (!File.Exists(template))
+            string templatePath = Path.Combine(_templatesDirectory, ScriptName);
+            if (!File.Exists(templatePath))
             {
-                return new ScriptGeneratorException("Template file not found: " + template).ToFailedTryResult<string>();
+                return new ScriptGeneratorException("Template file not found: " + templatePath).ToFailedTryResult<string>();
             }
 
 
-            TryResult<string> cacheFolder = await _cacheFolderProvider.GetFolderAsync().ConfigureAwait(false);
-            if (cacheFolder.IsFaulted)
+            TryResult<string> cacheFolderResult = await _cacheFolderProvider.GetFolderAsync().ConfigureAwait(false);
+            if (cacheFolderResult.IsFaulted)
             {
-                return cacheFolder.ChangePayload<string>();
+                return cacheFolderResult.ChangePayload<string>();
             }
 
             // The path placed into the script depends on the cache folder, so a failure here
             // aborts before the template is read.
-            TryResult<string> relativeFilePathResult = item.GetRelativeFilePath(cacheFolder.Value);
+            TryResult<string> relativeFilePathResult = item.GetRelativeFilePath(cacheFolderResult.Value);
             if (relativeFilePathResult.IsFaulted)
             {
                 return relativeFilePathResult.ChangePayload<string>();
             }
 
 
-            string baseScript = File.ReadAllText(template);
+            string baseScript = File.ReadAllText(templatePath);
             // Every occurrence of each placeholder is replaced, and the values are inserted
             // unescaped.
             string filledScript = baseScript
